@@ -1,0 +1,134 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Web;
+using flash.Model.Table;
+using SQLite;
+using System.Linq.Expressions;
+
+namespace flash.Model.Crud
+{
+public class simpleCrud
+{
+	private SQLiteConnection db;
+	
+	public simpleCrud()
+	{
+		var aa = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "database.db3");
+		db = new SQLiteConnection(aa, true);
+		
+	}
+	
+	public bool Update(simple entity)
+	{
+		lock (new object())
+		{
+		try
+		{
+		// The affected row count becomes a bool: 0 rows gives false, any other count gives true.
+		return Convert.ToBoolean(db.Update(entity));
+		}
+		catch {
+		return false;
+		}
+	}
+	}
+	
+	public int Add(simple entity,bool autosave = true)
+	{
+		// Returns the inserted row count, or 0 when the insert throws.
+		if (autosave) { lock (new object()) { try {return db.Insert(entity);}catch { return 0; } } }
+		
+		// Without autosave, the first insert opens a transaction and later ones join it, so
+		// nothing is stored until save() commits.
+		if(!db.IsInTransaction){db.BeginTransaction();}
+
+		lock (new object()) {  try{
+		return db.Insert(entity);
+		}
+		catch {
+		return 0;
+		}
+		};
+
+		
+	}
+	
+	public void save()
+	{
+			db.Commit();
+	}
+	
+	public bool Delete(simple entity)
+	{
+		lock (new object())
+		{
+		try
+		{
+		return Convert.ToBoolean(db.Delete<simple>(entity.id));
+		}
+		catch {
+		return false;
+		}
+	}
+	}
+	
+	public bool Delete(int id)
+	{
+		lock (new object())
+		{
+		try
+		{
+		return Convert.ToBoolean(db.Delete<simple>(id));
+		}
+		catch {
+		return false;
+		}
+	}
+	}
+	
+	public simple Find(int id)
+	{
+		lock (new object())
+		{
+		// Null when no row has this id.
+		return db.Table<simple>().FirstOrDefault(x => x.id == id);
+	}
+	}
+
+	public IQueryable<simple> Select()
+	{
+		lock (new object()) { try {
+		
+		return db.Table<simple>().AsQueryable();    
+		
+		} catch { 
+		return null;
+		} }
+	}
+
+	public IQueryable<simple> Where(Expression<Func<simple, bool>> predicate)
+	{
+		lock (new object()) { try {
+		
+		return db.Table<simple>().Where(predicate).AsQueryable();    
+		
+		} catch { 
+		return null;
+		} }
+	}
+	
+	public  void Dispose()
+	{
+		db.Close();
+		db.Dispose();
+	}
+	
+	~simpleCrud()
+	{
+		Dispose();
+	}
+	
+	
+	}
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Timers;
+
+namespace flash.bll
+{
+    public class mytimer
+    {
+        public event EventHandler<long> onTick;
+        public event EventHandler onFinish;
+        System.Timers.Timer _timer;
+        long _tickTimeSpanMillisecond;
+        long _totalTimeSpanMillisecond;
+
+        public mytimer(long totalTimeSpanMillisecond, long tickTimeSpanMillisecond)
+        {
+
+            // The interval is the tick length, so with (120000, 1000) Elapsed fires every second
+            // and the countdown reaches zero after 120 ticks.
+            _timer = new System.Timers.Timer(tickTimeSpanMillisecond);
+            _totalTimeSpanMillisecond = totalTimeSpanMillisecond;
+            _tickTimeSpanMillisecond = tickTimeSpanMillisecond;
+        }
+
+        public void Start()
+        {
+
+            // Each Start adds another Elapsed handler, so a second Start on the same instance
+            // subtracts the tick twice per interval and raises onTick twice. The remaining time is
+            // never reset, so after finishing a restart begins below zero and stops on the first
+            // tick.
+            _timer.Elapsed += (s, e) =>
+            {
+                // Elapsed runs on a thread-pool thread, so onTick and onFinish subscribers are not
+                // on the UI thread.
+                _totalTimeSpanMillisecond -= _tickTimeSpanMillisecond;
+                this.onTick?.Invoke(this, _totalTimeSpanMillisecond);
+                if (_totalTimeSpanMillisecond <= 0)
+                {
+                    this._timer.Stop();
+                    this.onFinish?.Invoke(this, new EventArgs());
+                }
+            };
+            _timer.Start();
+        }
+
+        public void Cancel()
+        {
+            _timer.Stop();
+        }
+    }
+}
