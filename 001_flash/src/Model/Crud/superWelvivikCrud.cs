@@ -5,8 +5,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.IO;
 using Android.Graphics;
-using sharedLib.Model.Table;
-using flash.Model.Response;
 
 namespace flash.Model.Crud
 {
