@@ -5,18 +5,13 @@ using System.Text;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using flash.yadservice;
-using flash.Lib;
 using flash.bll;
 using Android.Preferences;
-using Java.Util;
 using Android.Net;
 using Android.Graphics;
-using Android.Util;
-using OneSignalSDK.Xamarin.Example;
 using Android.Provider;
 using AlertDialog = Android.App.AlertDialog;
 using StringBuilder = System.Text.StringBuilder;
@@ -24,8 +19,6 @@ using View = Android.Views.View;
 using TextView = Android.Widget.TextView;
 using Bitmap = Android.Graphics.Bitmap;
 using BitmapFactory = Android.Graphics.BitmapFactory;
-using Calendar = Java.Util.Calendar;
-using Environment = Android.OS.Environment;
 using Uri = Android.Net.Uri;
 
 using com.refractored.fab;
@@ -35,8 +28,6 @@ using Android.Support.Design.Widget;
 using Android.Support.V4.Widget;
 using AppCompatActivity = Android.Support.V7.App.AppCompatActivity;
 using Calligraphy;
-using Android.Support.V4.Content;
-using Helper;
 using Xamarin.InAppBilling;
 
 namespace flash

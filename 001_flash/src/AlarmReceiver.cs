@@ -9,7 +9,6 @@ using flash.Model.Table;
 using System.Linq;
 using flash.bll;
 using Com.OneSignal;
-using Android.Util;
 
 namespace flash
 {

@@ -4,10 +4,8 @@ using System.Text;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Android.Webkit;
 using Android.Graphics;
 using Android.Support.V4.App;
 using Android.Preferences;
@@ -15,9 +13,7 @@ using Android.Support.Design.Widget;
 using Android.Support.V7.App;
 using Android.Support.V4.Widget;
 using Calligraphy;
-using flash.Helpers;
 using Android.Text;
-using Android.Text.Method;
 
 namespace flash
 {

@@ -3,17 +3,14 @@ using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Android.Preferences;
-using Android.Runtime;
 using Android.Support.V7.App;
 using Android.Widget;
 using Android.Views;
 using System;
 using SQLite;
 using System.Collections.Generic;
-using Android.Views.Animations;
 using flash.yadservice;
 using System.Text.RegularExpressions;
-using Java.Interop;
 using flash.bll;
 
 namespace flash

@@ -5,7 +5,6 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using System.Net;
-using Android.Util;
 using System.Linq;
 using System.Collections.Specialized;
 using flash.Model.Table;

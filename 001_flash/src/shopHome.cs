@@ -7,7 +7,6 @@ using flash.bll;
 using flash.adapters;
 using flash.yadservice;
 using flash.Model.Table;
-using flash.presentaion;
 
 using SQLite;
 using Calligraphy;

@@ -7,7 +7,6 @@ using Android.Graphics;
 using System.Net;
 using System.Collections.Specialized;
 using System.Linq;
-using Android.Util;
 using flash.Model.Crud;
 using flash.Model.Table;
 using flash.bll;

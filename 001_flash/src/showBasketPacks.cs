@@ -2,7 +2,6 @@ using System;
 
 using Android.OS;
 using Android.App;
-using Android.Util;
 using Android.Views;
 using Android.Graphics;
 using Android.Content;
@@ -19,7 +18,6 @@ using Calligraphy;
 
 using flash.yadservice;
 using flash.bll;
-using flash.presentaion;
 using flash.adapters;
 
 using Toolbar = Android.Support.V7.Widget.Toolbar;

@@ -5,7 +5,6 @@ using Android.OS;
 using Android.App;
 using Android.Content;
 using Android.Graphics;
-using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using flash.Model.Table;

@@ -1,8 +1,6 @@
 using Android.App;
 using Android.Content;
 using Android.Graphics;
-using Android.Graphics.Drawables;
-using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using System.Collections.Generic;
