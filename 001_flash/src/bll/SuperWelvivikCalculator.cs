@@ -11,10 +11,11 @@ namespace flash.bll
     {
         public static superWelvivik goToNextStep(btnSelect btn,superWelvivik model)
         {
-            // id and Card_id are saved first because "again" in learning step 2 replaces the model
-            // with a new one.
+            // id, Card_id and Study_id are saved first because "again" in learning step 2 replaces
+            // the model with a new one.
             int id = model.id;
             int cardId = model.Card_id;
+            int studyId = model.Study_id;
             if (model.status == algorithmEnum.learning)
             {
                 if (model.step == 1)
@@ -32,10 +33,10 @@ namespace flash.bll
                         model.status = algorithmEnum.reviewing;
                         model.Q = 3;
                         // EF update with EF - 0.8 + 0.28Q - 0.02Q², floored at 1.3. With Q=3 this
-                        // adds 0.86 - 0.8 = +0.06, so 2.5 becomes 2.56.
+                        // adds 0.84 - 0.18 - 0.8 = -0.14, so 2.5 becomes 2.36.
                         model.EF = ((model.EF - 0.8) + (0.28 * model.Q) - (0.02 * model.Q * model.Q)) < 1.3 ? 1.3 : (model.EF - 0.8) + (0.28 * model.Q) - (0.02 * model.Q * model.Q);
                         // From here the intervals are derived from easyDays: with easyDays=2 and
-                        // EF=2.56, hard=3, good=ceil(5.12)=6, easy=ceil(6.656)=7.
+                        // EF=2.36, hard=3, good=ceil(4.72)=5, easy=ceil(6.136)=7.
                         model.hardDays = model.easyDays + 1;
                         model.goodDays = (int)Math.Ceiling((Double)(model.EF * model.easyDays));
                         model.goodDaysStatus = timestatus.XDays;
@@ -60,11 +61,11 @@ namespace flash.bll
                 {
                     if (btn == btnSelect.again)
                     {
-                        // A fresh model restarts learning with default fields; Study_id is not
-                        // copied over, unlike id and Card_id.
+                        // A fresh model restarts learning with default fields in the same study.
                         model = new superWelvivik();
                         model.id = id;
                         model.Card_id = cardId;
+                        model.Study_id = studyId;
                     }
                     if (btn == btnSelect.good)
                     {
