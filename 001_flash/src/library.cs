@@ -102,8 +102,8 @@ namespace flash
         private void Grid_ItemLongClick(object sender, AdapterView.ItemLongClickEventArgs e) {
             optionsModal = new Dialog(this);
             optionsModal.RequestWindowFeature((int)WindowFeatures.NoTitle);
-            optionsModal.SetContentView(Resource.Layout.optionsModal);
-            optionsList = optionsModal.FindViewById<ListView>(Resource.Id.optionsList);
+            optionsModal.SetContentView(Resource.Layout.OptionsModal);
+            optionsList = optionsModal.FindViewById<ListView>(Resource.Id.OptionsModalListView);
             List<string> listItems = new List<string>() { "حذف یادپک" };
 
             ArrayAdapter<string> adapter = new ArrayAdapter<string>(
