@@ -15,6 +15,7 @@ using Android.Views;
 using Android.Widget;
 using Calligraphy;
 using com.refractored.fab;
+using flash.adapters;
 
 namespace flash
 {

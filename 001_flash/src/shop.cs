@@ -10,6 +10,7 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using Com.OneSignal;
+using flash.adapters;
 using flash.bll;
 using flash.yadservice;
 using System;

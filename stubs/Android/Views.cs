@@ -153,6 +153,7 @@ namespace Android.Widget
     {
         public CheckedTextView(Context context) : base(context) { }
         public bool Checked { get; set; }
+        internal override string State => (Checked ? "[x] " : "[ ] ") + base.State;
     }
     public class CompoundButton : Button
     {
@@ -290,6 +291,7 @@ namespace Android.Widget
         }
         void Relayout() => Device.Layout(this, () =>
         {
+            checkedRows.Clear();
             rows = adapter == null ? new List<View>() : Enumerable.Range(0, adapter.Count).Select(i => adapter.GetView(i, null, this)).ToList();
             foreach (var r in rows) r.Parent = this;
             Laid();
@@ -301,7 +303,10 @@ namespace Android.Widget
         public event EventHandler<ItemLongClickEventArgs> ItemLongClick;
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
         View Row(int p) => p >= 0 && p < rows.Count ? rows[p] : throw new ArgumentOutOfRangeException(nameof(p), $"no row {p} (rows: {rows.Count})");
-        internal void Click(int p) => ItemClick?.Invoke(this, new ItemClickEventArgs(this, Row(p), p, adapter.GetItemId(p)));
+        internal virtual void Clicked(int p) { }
+        internal readonly HashSet<int> checkedRows = new HashSet<int>();
+        internal void Click(int p) { Row(p); Clicked(p); Raise(p); }
+        void Raise(int p) => ItemClick?.Invoke(this, new ItemClickEventArgs(this, Row(p), p, adapter.GetItemId(p)));
         internal void LongClick(int p) => ItemLongClick?.Invoke(this, new ItemLongClickEventArgs(this, Row(p), p, adapter.GetItemId(p)));
         public void SetSelection(int p)
         {
@@ -330,7 +335,21 @@ namespace Android.Widget
             public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id) : base(parent, view, position, id) { }
         }
     }
-    public class ListView : AdapterView { public ListView(Context context) : base(context) { } }
+    public enum ChoiceMode { None = 0, Single = 1, Multiple = 2 }
+    public class ListView : AdapterView
+    {
+        public ListView(Context context) : base(context) { }
+        public ChoiceMode ChoiceMode { get; set; }
+        public bool IsItemChecked(int position) => checkedRows.Contains(position);
+        public void SetItemChecked(int position, bool value)
+        {
+            if (ChoiceMode == ChoiceMode.Single) checkedRows.Clear();
+            if (value) checkedRows.Add(position); else checkedRows.Remove(position);
+            for (int i = 0; i < rows.Count; i++) foreach (var c in new[] { rows[i] }.Concat(rows[i].Shown).OfType<CheckedTextView>()) c.Checked = checkedRows.Contains(i);
+        }
+        internal override void Laid() { if (ChoiceMode != ChoiceMode.None) SetItemChecked(-1, false); }
+        internal override void Clicked(int p) { if (ChoiceMode != ChoiceMode.None) SetItemChecked(p, !IsItemChecked(p) || ChoiceMode == ChoiceMode.Single); }
+    }
     public class GridView : AdapterView { public GridView(Context context) : base(context) { } }
     public class Spinner : AdapterView
     {
@@ -370,7 +389,31 @@ namespace Android.Graphics
         internal Bitmap(byte[] b, int w, int h) { bytes = b; Width = w; Height = h; }
         public void Recycle() => IsRecycled = true;
         public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) => new Bitmap(src.bytes, dstWidth, dstHeight);
+        public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap(null, width, height);
+        public sealed class Config { public static readonly Config Argb8888 = new Config(); }
     }
+    /// <summary>Draws nothing: drawing a bitmap onto another hands its bytes over.</summary>
+    public class Canvas : Java.Lang.Object
+    {
+        readonly Bitmap target;
+        public Canvas(Bitmap bitmap) { target = bitmap; }
+        public void DrawRoundRect(RectF rect, float rx, float ry, Paint paint) { }
+        public void DrawBitmap(Bitmap bitmap, Rect src, Rect dst, Paint paint) => target.bytes = bitmap.bytes;
+    }
+    public class Paint : Java.Lang.Object
+    {
+        public bool AntiAlias { get; set; }
+        public Xfermode SetXfermode(Xfermode xfermode) => xfermode;
+    }
+    public class Rect : Java.Lang.Object
+    {
+        public int Left, Top, Right, Bottom;
+        public Rect(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
+    }
+    public class RectF : Java.Lang.Object { public RectF(Rect r) { } }
+    public class Xfermode : Java.Lang.Object { }
+    public class PorterDuffXfermode : Xfermode { public PorterDuffXfermode(PorterDuff.Mode mode) { } }
+    public class PorterDuff { public enum Mode { SrcIn = 5 } }
     public static class BitmapFactory
     {
         public static Bitmap DecodeByteArray(byte[] data, int offset, int length)
