@@ -196,8 +196,8 @@ namespace Android.Host
 
         /// <summary>The Personal folder ($HOME under Mono), where the app keeps database.db3.</summary>
         public static string Home => Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-        /// <summary>Where SharedPreferences files live (one NAME.xml each); delete it to start as a new user.</summary>
-        public static string PrefsFolder => Path.Combine(Home, "shared_prefs");
+        /// <summary>Where SharedPreferences files live (NAME.xml each; the default one is PACKAGE_preferences.xml): the Personal folder too.</summary>
+        public static string PrefsFolder => Home;
         public static bool IsOnline { get; set; } = true;
         /// <summary>The device's Settings.Secure.AndroidId: made once and kept in $HOME/android_id; a test may set another.</summary>
         public static string AndroidId
@@ -220,7 +220,7 @@ namespace Android.Host
         internal static void Post(Action a, Context from = null)
         {
             if (from != null && from.Generation != Generation) return;
-            if (loop.OnThread || from == null) loop.Enqueue(a); else loop.Enqueue(a);
+            loop.Enqueue(a);
         }
         internal static void Crash(Exception e) { lock (errors) errors.Add(e is TargetInvocationException t ? t.InnerException : e); }
         internal static void Layout(object view, Action a)
