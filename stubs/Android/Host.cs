@@ -384,6 +384,7 @@ namespace Android.Host
         /// <summary>Opens the drawer and picks the menu item with that id.</summary>
         public static void Nav(string itemId) => Act(() =>
         {
+            if (Dialogs().Any()) throw new InvalidOperationException("a dialog is open");
             var nav = All(Top?.content).OfType<NavigationView>().FirstOrDefault(x => x.Visibility == ViewStates.Visible) ?? throw new InvalidOperationException("no drawer on this screen");
             var item = nav.items.FirstOrDefault(i => AppFiles.IdName(i.ItemId) == itemId) ?? throw new ArgumentException("no drawer item " + itemId);
             if (nav.Parent is DrawerLayout d) d.open = true;

@@ -144,7 +144,7 @@ namespace Android.Support.Design.Widget
             return e.Handled;
         }
         internal override View Find(int id) => base.Find(id) ?? headers.Select(h => h.Find(id)).FirstOrDefault(v => v != null);
-        internal override IEnumerable<View> Shown => headers.Concat(children);
+        internal override IEnumerable<View> Shown => Parent is V4.Widget.DrawerLayout d && !d.open ? Enumerable.Empty<View>() : headers.Concat(children);
         internal override string State => "menu: " + string.Join(", ", items.Select(i => AppFiles.IdName(i.ItemId) + (i.ItemId == checkedId ? "*" : "") + " «" + i.title + "»"));
         internal override void Inflated(System.Xml.Linq.XElement e)
         {
@@ -185,8 +185,7 @@ namespace Android.Support.V4.Widget
         View Drawer => children.OfType<Design.Widget.NavigationView>().FirstOrDefault();
         public event EventHandler<DrawerClosedEventArgs> DrawerClosed;
         public event EventHandler<DrawerOpenedEventArgs> DrawerOpened;
-        internal override IEnumerable<View> Shown => open ? children : children.Where(c => !(c is Design.Widget.NavigationView));
-        internal override string State => open ? "(drawer open)" : null;
+                internal override string State => open ? "(drawer open)" : null;
 
         public interface IDrawerListener
         {
