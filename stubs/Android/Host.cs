@@ -493,11 +493,26 @@ namespace Android.Host
         static IEnumerable<Dialog> Dialogs() { lock (shown) return shown.Where(d => d.Context == Top || !(d.Context is Activity)).ToList(); }
         static IEnumerable<View> All(View v) => v == null ? Enumerable.Empty<View>() : new[] { v }.Concat((v as ViewGroup)?.children.SelectMany(All) ?? Enumerable.Empty<View>());
         static IEnumerable<View> Visible(View v) => v == null || v.Visibility != ViewStates.Visible ? Enumerable.Empty<View>() : new[] { v }.Concat(v.Shown.SelectMany(Visible));
+        /// <summary>Names of the visible views a user can act on: the id's name, or the type's name for an id-less list or
+        /// clickable view; the second and later of one name get #2, #3...</summary>
+        static Dictionary<View, string> Named(IEnumerable<View> roots)
+        {
+            var counts = new Dictionary<string, int>();
+            var names = new Dictionary<View, string>();
+            foreach (var v in roots.SelectMany(Visible))
+            {
+                var b = v.Id != -1 ? AppFiles.IdName(v.Id) : v is AdapterView || v is RecyclerView || v.HasClick ? v.GetType().Name : null;
+                if (b == null) continue;
+                counts[b] = counts.TryGetValue(b, out var k) ? k + 1 : 1;
+                names[v] = counts[b] == 1 ? b : b + "#" + counts[b];
+            }
+            return names;
+        }
         static T Find<T>(string id) where T : View
         {
             var d = Dialogs().LastOrDefault();
             var roots = d != null ? new[] { (d as AlertDialog)?.customTitle, d.content } : new[] { Top?.content };
-            var v = roots.SelectMany(Visible).FirstOrDefault(x => AppFiles.IdName(x.Id) == id) ?? throw new ArgumentException($"no visible view {id}" + (d != null ? " in the open dialog" : ""));
+            var v = Named(roots).FirstOrDefault(x => x.Value == id).Key ?? throw new ArgumentException($"no visible view {id}" + (d != null ? " in the open dialog" : ""));
             return v as T ?? throw new InvalidCastException($"{id} is a {v.GetType().Name}, not a {typeof(T).Name}");
         }
 
@@ -515,14 +530,15 @@ namespace Android.Host
                 {
                     var title = (top as Support.V7.App.AppCompatActivity)?.SupportActionBar?.Title ?? top.Title ?? top.GetType().GetCustomAttribute<ActivityAttribute>()?.Label;
                     sb.AppendLine($"== {top.GetType().Name} «{title}»   (stack: {string.Join(" > ", stack.Select(a => a.GetType().Name))})");
-                    Print(sb, top.content, 1);
+                    Print(sb, top.content, 1, Named(new[] { top.content }));
                 }
                 foreach (var d in Dialogs())
                 {
                     var ad = d as AlertDialog;
                     sb.AppendLine("-- dialog" + (d.title != null ? " «" + d.title + "»" : "") + (ad?.message != null ? ": «" + ad.message + "»" : "") + (d.cancelable ? "" : " (not cancelable)"));
-                    Print(sb, ad?.customTitle, 1);
-                    Print(sb, d.content, 1);
+                    var names = Named(new[] { ad?.customTitle, d.content });
+                    Print(sb, ad?.customTitle, 1, names);
+                    Print(sb, d.content, 1, names);
                     if (ad != null && ad.buttons.Count > 0)
                         sb.AppendLine("   buttons: " + string.Join("  ", ad.buttons.Select(b => (b.Key == -1 ? "positive" : b.Key == -2 ? "negative" : "neutral") + " «" + b.Value.Item1 + "»")));
                 }
@@ -536,18 +552,19 @@ namespace Android.Host
             });
         }
 
-        static void Print(StringBuilder sb, View v, int depth)
+        static void Print(StringBuilder sb, View v, int depth, Dictionary<View, string> names)
         {
             if (v == null || v.Visibility != ViewStates.Visible) return;
             var state = v.State;
-            bool line = v.Id != -1 || v is TextView t && t.Text != "";
+            names.TryGetValue(v, out var name);
+            bool line = name != null || v is TextView t && t.Text != "";
             if (line)
-                sb.Append(' ', depth * 2).Append(v.Id != -1 ? AppFiles.IdName(v.Id) + " " : "").Append('[').Append(v.GetType().Name).Append(']')
+                sb.Append(' ', depth * 2).Append(name != null ? name + " " : "").Append('[').Append(v.GetType().Name).Append(']')
                   .Append(state != null ? " " + state : "").AppendLine(v.Enabled ? "" : " (disabled)");
             var rows = v is AdapterView av ? av.rows : v is RecyclerView rv ? rv.holders.Select(h => h.ItemView).ToList() : null;
             for (int i = 0; rows != null && i < rows.Count; i++)
                 sb.Append(' ', depth * 2 + 2).Append($"[{i}] ").AppendLine(string.Join(" | ", Visible(rows[i]).Where(x => x is TextView || x is RatingBar).Select(x => x.State)));
-            foreach (var c in v.Shown) Print(sb, c, line ? depth + 1 : depth);
+            foreach (var c in v.Shown) Print(sb, c, line ? depth + 1 : depth, names);
         }
     }
 }

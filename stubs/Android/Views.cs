@@ -32,6 +32,7 @@ namespace Android.Views
         public ViewGroup Parent { get; internal set; }
         internal int background;
         public event EventHandler Click;
+        internal bool HasClick => Click != null;
         public void SetBackgroundResource(int resid) => background = resid;
         public void SetBackgroundColor(Color color) => background = color.ToArgb();
         public void ClearFocus() { }
