@@ -199,14 +199,15 @@ namespace Android.Host
         /// <summary>Where SharedPreferences files live (NAME.xml each; the default one is PACKAGE_preferences.xml): the Personal folder too.</summary>
         public static string PrefsFolder => Home;
         public static bool IsOnline { get; set; } = true;
-        /// <summary>The device's Settings.Secure.AndroidId: made once and kept in $HOME/android_id; a test may set another.</summary>
+        /// <summary>The device's Settings.Secure.AndroidId: the one in $HOME/android_id if a test set it, else one made from the machine's name.</summary>
         public static string AndroidId
         {
             get
             {
                 var f = Path.Combine(Home, "android_id");
-                if (!File.Exists(f)) File.WriteAllText(f, Guid.NewGuid().ToString("N").Substring(0, 16));
-                return File.ReadAllText(f).Trim();
+                if (File.Exists(f)) return File.ReadAllText(f).Trim();
+                using (var md5 = System.Security.Cryptography.MD5.Create())
+                    return string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName)).Take(8).Select(b => b.ToString("x2")));
             }
             set => File.WriteAllText(Path.Combine(Home, "android_id"), value);
         }
