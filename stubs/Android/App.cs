@@ -14,7 +14,6 @@ namespace Android.App
         public string Label { get; set; }
         public bool MainLauncher { get; set; }
         public string Icon { get; set; }
-        public string Theme { get; set; }
         public bool Exported { get; set; }
         public Content.PM.ConfigChanges ConfigurationChanges { get; set; }
         public Content.PM.LaunchMode LaunchMode { get; set; }
@@ -38,7 +37,6 @@ namespace Android.App
         public Activity() : base(null) { }
         public Intent Intent { get; set; }
         public string Title { get; set; }
-        public bool IsFinishing => finished;
         public LayoutInflater LayoutInflater => LayoutInflater.From(this);
         public IWindowManager WindowManager { get; } = new WindowManagerImpl();
         public Window Window { get; } = new Window();
@@ -60,8 +58,6 @@ namespace Android.App
         public virtual void Finish() => Device.Post(() => Device.Finish(this), this);
         public void FinishAffinity() => Device.Post(() => Device.FinishAll(), this);
         public void OverridePendingTransition(int enterAnim, int exitAnim) { }
-        public void RunOnUiThread(Action action) => Device.Post(action, this);
-        public void StartActivityForResult(Intent intent, int requestCode) => StartActivity(intent);
 
         internal void Create(Context @base) { AttachBaseContext(@base); OnCreate(null); OnStart(); }
         internal void Resume() => OnResume();
@@ -79,7 +75,6 @@ namespace Android.App
         public Dialog(Context context) { Context = context; }
         public Context Context { get; }
         public Window Window { get; } = new Window();
-        public bool IsShowing => Device.Showing(this);
         public bool RequestWindowFeature(int featureId) => true;
         public void SetContentView(int layoutResID) => content = LayoutInflater.From(Context).Inflate(layoutResID, null);
         public void SetContentView(View view) => content = view;
@@ -103,14 +98,13 @@ namespace Android.App
         {
             readonly Context context;
             string title, message;
-            View customTitle, view;
+            View customTitle;
             bool cancelable = true;
             readonly Dictionary<int, Tuple<string, EventHandler<DialogClickEventArgs>>> buttons = new Dictionary<int, Tuple<string, EventHandler<DialogClickEventArgs>>>();
             public Builder(Context context) { this.context = context; }
             public Builder SetTitle(string t) { title = t; return this; }
             public Builder SetMessage(string m) { message = m; return this; }
             public Builder SetCustomTitle(View v) { customTitle = v; return this; }
-            public Builder SetView(View v) { view = v; return this; }
             public Builder SetCancelable(bool c) { cancelable = c; return this; }
             Builder Button(int which, string text, EventHandler<DialogClickEventArgs> h) { buttons[which] = Tuple.Create(text, h); return this; }
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(-1, text, handler);
@@ -118,7 +112,7 @@ namespace Android.App
             public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(-3, text, handler);
             public AlertDialog Create()
             {
-                var d = new AlertDialog(context) { title = title, message = message, customTitle = customTitle, content = view, cancelable = cancelable };
+                var d = new AlertDialog(context) { title = title, message = message, customTitle = customTitle, cancelable = cancelable };
                 foreach (var b in buttons) d.buttons[b.Key] = b.Value;
                 return d;
             }

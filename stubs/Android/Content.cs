@@ -16,13 +16,10 @@ namespace Android.Content
         public virtual Res.AssetManager Assets => Res.AssetManager.Instance;
         public virtual string PackageName => AppFiles.Manifest.Package;
         public virtual PM.PackageManager PackageManager => new PM.PackageManager();
-        public virtual Context ApplicationContext => Android.App.Application.Context;
         public virtual ContentResolver ContentResolver => new ContentResolver();
         public virtual object GetSystemService(string name) => name == ConnectivityService ? new Android.Net.ConnectivityManager()
             : name == AlarmService ? (object)new Android.App.AlarmManager() : null;
-        public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => Prefs.Get(name);
         public virtual void StartActivity(Intent intent) => Device.Post(() => Device.Launch(intent, this as Android.App.Activity), this);
-        public virtual void SendBroadcast(Intent intent) => Device.Post(() => Device.Broadcast(intent), this);
     }
 
     public class ContextWrapper : Context
@@ -33,15 +30,13 @@ namespace Android.Content
     }
 
     public class ContentResolver : Java.Lang.Object { }
-    public enum FileCreationMode { Private = 0 }
     public enum ActivityFlags { ClearTop = 0x4000000, NewTask = 0x10000000, ReorderToFront = 0x20000, SingleTop = 0x20000000, ClearTask = 0x8000, NoHistory = 0x40000000 }
     public enum IntentFilterPriority { LowPriority = -1000, HighPriority = 1000 }
 
     public class Intent : Java.Lang.Object
     {
-        public const string ActionView = "android.intent.action.VIEW", ActionSendto = "android.intent.action.SENDTO", ActionSend = "android.intent.action.SEND",
-            ActionMain = "android.intent.action.MAIN", ActionBootCompleted = "android.intent.action.BOOT_COMPLETED",
-            CategoryDefault = "android.intent.category.DEFAULT", CategoryBrowsable = "android.intent.category.BROWSABLE", CategoryLauncher = "android.intent.category.LAUNCHER";
+        public const string ActionView = "android.intent.action.VIEW", ActionSendto = "android.intent.action.SENDTO", ActionBootCompleted = "android.intent.action.BOOT_COMPLETED",
+            CategoryDefault = "android.intent.category.DEFAULT", CategoryBrowsable = "android.intent.category.BROWSABLE";
         internal readonly Dictionary<string, object> extras = new Dictionary<string, object>();
         public Type Component { get; set; }
         public string Action { get; set; }
@@ -52,9 +47,7 @@ namespace Android.Content
         public Intent(string action) { Action = action; }
         public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
         public Intent SetData(Android.Net.Uri uri) { Data = uri; return this; }
-        public Intent SetAction(string action) { Action = action; return this; }
         public Intent AddFlags(ActivityFlags f) { Flags |= f; return this; }
-        public Intent SetFlags(ActivityFlags f) { Flags = f; return this; }
         Intent Put(string k, object v) { extras[k] = v; return this; }
         public Intent PutExtra(string k, string v) => Put(k, v);
         public Intent PutExtra(string k, int v) => Put(k, v);
@@ -62,18 +55,11 @@ namespace Android.Content
         public Intent PutExtra(string k, float v) => Put(k, v);
         public Intent PutExtra(string k, double v) => Put(k, v);
         public Intent PutExtra(string k, bool v) => Put(k, v);
-        public Intent PutExtra(string k, int[] v) => Put(k, v);
-        public Intent PutExtra(string k, string[] v) => Put(k, v);
         public bool HasExtra(string k) => extras.ContainsKey(k);
         T Get<T>(string k, T d) => extras.TryGetValue(k, out var v) && v != null ? (T)Convert.ChangeType(v, typeof(T), System.Globalization.CultureInfo.InvariantCulture) : d;
         public string GetStringExtra(string k) => extras.TryGetValue(k, out var v) ? v?.ToString() : null;
         public int GetIntExtra(string k, int d) => Get(k, d);
-        public long GetLongExtra(string k, long d) => Get(k, d);
-        public float GetFloatExtra(string k, float d) => Get(k, d);
         public double GetDoubleExtra(string k, double d) => Get(k, d);
-        public bool GetBooleanExtra(string k, bool d) => Get(k, d);
-        public int[] GetIntArrayExtra(string k) => extras.TryGetValue(k, out var v) ? v as int[] : null;
-        public string[] GetStringArrayExtra(string k) => extras.TryGetValue(k, out var v) ? v as string[] : null;
         public override string ToString() => (Component?.Name ?? Action) + (Data != null ? " " + Data : "") +
             string.Concat(extras.Select(e => " " + e.Key + "=" + e.Value));
     }
@@ -227,44 +213,30 @@ namespace Android.Content.Res
         public Orientation Orientation { get; set; } = Orientation.Portrait;
         public int SmallestScreenWidthDp { get; set; } = 360;
         public int ScreenWidthDp { get; set; } = 360;
-        public int ScreenHeightDp { get; set; } = 640;
     }
     public class AssetManager : Java.Lang.Object
     {
         internal static readonly AssetManager Instance = new AssetManager();
-        public Stream Open(string fileName) => File.OpenRead(Path.Combine(AppFiles.Dir, "Assets", fileName));
     }
     /// <summary>The app's values files (Resources/values/*.xml), looked up by the generated Resource class's field names.</summary>
     public class Resources : Java.Lang.Object
     {
         internal static readonly Resources Instance = new Resources();
         public Configuration Configuration { get; } = new Configuration();
-        public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics();
         public string GetString(int id) => AppFiles.Value("string", AppFiles.Name("String", id));
         public string GetString(int id, params object[] args) => string.Format(GetString(id), args);
         public float GetDimension(int id)
         {
             var v = AppFiles.Value("dimen", AppFiles.Name("Dimension", id)).Trim();
             var n = new string(v.TakeWhile(c => char.IsDigit(c) || c == '.' || c == '-').ToArray());
-            return float.Parse(n, System.Globalization.CultureInfo.InvariantCulture) * (v.EndsWith("px") ? 1 : DisplayMetrics.Density);
+            return float.Parse(n, System.Globalization.CultureInfo.InvariantCulture) * (v.EndsWith("px") ? 1 : 2);
         }
-        public int GetDimensionPixelSize(int id) => (int)Math.Round(GetDimension(id));
-    }
-    public class DisplayMetrics : Java.Lang.Object
-    {
-        public float Density { get; } = 2f;
-        public int WidthPixels { get; } = 720;
-        public int HeightPixels { get; } = 1280;
     }
 }
 
 namespace Android.OS
 {
     public class Bundle : Java.Lang.Object { }
-    public static class Build
-    {
-        public static class VERSION { public static int SdkInt => 19; }
-    }
 }
 
 namespace Android.Preferences
@@ -298,8 +270,6 @@ namespace Android.Net
     public class NetworkInfo : Java.Lang.Object
     {
         public bool IsConnected => Device.IsOnline;
-        public bool IsConnectedOrConnecting => Device.IsOnline;
-        public bool IsAvailable => Device.IsOnline;
     }
 }
 

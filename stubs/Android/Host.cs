@@ -231,7 +231,6 @@ namespace Android.Host
         }
         internal static void Toast(string text) { lock (toasts) toasts.Add(text); }
         internal static void Notify(int id, Notification n) { lock (notifications) { if (n == null) notifications.Remove(id); else notifications[id] = n; } }
-        internal static bool Showing(Dialog d) { lock (shown) return shown.Contains(d); }
         internal static void ShowDialog(Dialog d, bool? show) { lock (shown) { shown.Remove(d); if (show == true) shown.Add(d); } }
         internal static void SetAlarm(PendingIntent op, long at, long interval) { lock (alarms) { alarms.RemoveAll(a => a.Op.Key == op.Key); alarms.Add((op, at, interval)); } }
         internal static void CancelAlarm(PendingIntent op) { lock (alarms) alarms.RemoveAll(a => a.Op.Key == op.Key); }
@@ -325,7 +324,7 @@ namespace Android.Host
             AppFiles.Init(app);
             AppContext = new Application();
             var main = AppTypes.First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
-            Act(() => Launch(new Intent(AppContext, main) { Action = Intent.ActionMain }, null));
+            Act(() => Launch(new Intent(AppContext, main), null));
         }
 
         /// <summary>Runs one launcher action (tap ID, type ID TEXT, item ID N, longpress ID N, pick ID N, check ID, nav ITEMID,

@@ -24,7 +24,6 @@ namespace Com.OneSignal.Abstractions
         OneSignalBuilder StartInit(string appId);
         void SendTag(string key, string value);
         void SendTags(IDictionary<string, string> tags);
-        void DeleteTag(string key);
     }
     public class OneSignalBuilder
     {
@@ -46,7 +45,6 @@ namespace Com.OneSignal
             public OneSignalBuilder StartInit(string appId) => new OneSignalBuilder(appId);
             public void SendTag(string key, string value) { lock (Device.PushTags) Device.PushTags[key] = value; }
             public void SendTags(IDictionary<string, string> tags) { foreach (var t in tags) SendTag(t.Key, t.Value); }
-            public void DeleteTag(string key) { lock (Device.PushTags) Device.PushTags.Remove(key); }
         }
     }
 }
@@ -57,7 +55,6 @@ namespace com.refractored.fab
     {
         public FloatingActionButton(Context context) : base(context) { }
         public void AttachToListView(Android.Widget.ListView listView) { }
-        public void AttachToRecyclerView(Android.Support.V7.Widget.RecyclerView recyclerView) { }
     }
 }
 
@@ -88,11 +85,9 @@ namespace Xamarin.InAppBilling
         readonly Activity activity;
         public InAppBillingServiceConnection(Activity activity, string publicKey) { this.activity = activity; }
         public event EventHandler OnConnected;
-        public event EventHandler OnDisconnected;
-        public bool Connected { get; private set; }
         public IInAppBillingHelper BillingHelper { get; private set; }
-        public void Connect() => Device.Post(() => { Connected = true; BillingHelper = new Helper(activity); OnConnected?.Invoke(this, EventArgs.Empty); }, activity);
-        public void Disconnected() { if (!Connected) return; Connected = false; OnDisconnected?.Invoke(this, EventArgs.Empty); }
+        public void Connect() => Device.Post(() => { BillingHelper = new Helper(activity); OnConnected?.Invoke(this, EventArgs.Empty); }, activity);
+        public void Disconnected() { }
 
         class Helper : IInAppBillingHelper
         {

@@ -19,7 +19,6 @@ namespace Android.Support.V7.App
     public class ActionBar : Java.Lang.Object
     {
         public string Title { get; set; }
-        public string Subtitle { get; set; }
         internal bool homeAsUp;
         public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => homeAsUp = showHomeAsUp;
         public void SetHomeButtonEnabled(bool enabled) { }
@@ -29,7 +28,6 @@ namespace Android.Support.V7.App
     {
         public ActionBarDrawerToggle(Activity activity, V4.Widget.DrawerLayout drawerLayout, Widget.Toolbar toolbar, int openDrawerContentDescRes, int closeDrawerContentDescRes) { }
         public void SyncState() { }
-        public void OnDrawerOpened(View drawerView) { }
         public void OnDrawerClosed(View drawerView) { }
     }
 }
@@ -62,7 +60,6 @@ namespace Android.Support.V7.Widget
         public void SetLayoutManager(LayoutManager m) { layout = m; m.owner = this; }
         public LayoutManager GetLayoutManager() => layout;
         public void ScrollToPosition(int position) { }
-        public void SetHasFixedSize(bool hasFixedSize) { }
         void Relayout() => Device.Layout(this, () =>
         {
             holders = new List<ViewHolder>();
@@ -87,9 +84,6 @@ namespace Android.Support.V7.Widget
             public virtual int GetItemViewType(int position) => 0;
             public virtual long GetItemId(int position) => -1;
             public void NotifyDataSetChanged() => Changed?.Invoke();
-            public void NotifyItemRemoved(int position) => Changed?.Invoke();
-            public void NotifyItemChanged(int position) => Changed?.Invoke();
-            public void NotifyItemInserted(int position) => Changed?.Invoke();
         }
         public abstract class ViewHolder : Java.Lang.Object
         {
@@ -118,8 +112,7 @@ namespace Android.Support.V7.Widget
     public class GridLayoutManager : LinearLayoutManager
     {
         public GridLayoutManager(Context context, int spanCount) : this(context, spanCount, Vertical, false) { }
-        public GridLayoutManager(Context context, int spanCount, int orientation, bool reverseLayout) : base(context, orientation, reverseLayout) { SpanCount = spanCount; }
-        public int SpanCount { get; }
+        public GridLayoutManager(Context context, int spanCount, int orientation, bool reverseLayout) : base(context, orientation, reverseLayout) { }
     }
 }
 
@@ -133,7 +126,6 @@ namespace Android.Support.Design.Widget
         readonly List<View> headers = new List<View>();
         internal int checkedId;
         public NavigationView(Context context) : base(context) { }
-        public int HeaderCount => headers.Count;
         public View GetHeaderView(int index) => headers[index];
         public void SetCheckedItem(int id) => checkedId = id;
         public event EventHandler<NavigationItemSelectedEventArgs> NavigationItemSelected;
@@ -177,19 +169,13 @@ namespace Android.Support.V4.Widget
         internal bool open;
         public DrawerLayout(Context context) : base(context) { }
         public void AddDrawerListener(IDrawerListener listener) => listeners.Add(listener);
-        public void RemoveDrawerListener(IDrawerListener listener) => listeners.Remove(listener);
-        public bool IsDrawerOpen(int gravity) => open;
-        public void OpenDrawer(int gravity) { if (open) return; open = true; Device.Post(() => { foreach (var l in listeners) l.OnDrawerOpened(Drawer); DrawerOpened?.Invoke(this, new DrawerOpenedEventArgs(Drawer)); }, Context); }
-        public void CloseDrawer(int gravity) => CloseDrawers();
         public void CloseDrawers() { if (!open) return; open = false; Device.Post(() => { foreach (var l in listeners) l.OnDrawerClosed(Drawer); DrawerClosed?.Invoke(this, new DrawerClosedEventArgs(Drawer)); }, Context); }
         View Drawer => children.OfType<Design.Widget.NavigationView>().FirstOrDefault();
         public event EventHandler<DrawerClosedEventArgs> DrawerClosed;
-        public event EventHandler<DrawerOpenedEventArgs> DrawerOpened;
                 internal override string State => open ? "(drawer open)" : null;
 
         public interface IDrawerListener
         {
-            void OnDrawerOpened(View drawerView);
             void OnDrawerClosed(View drawerView);
         }
         public class DrawerClosedEventArgs : EventArgs
@@ -197,7 +183,6 @@ namespace Android.Support.V4.Widget
             public DrawerClosedEventArgs(View drawerView) { DrawerView = drawerView; }
             public View DrawerView { get; }
         }
-        public class DrawerOpenedEventArgs : DrawerClosedEventArgs { public DrawerOpenedEventArgs(View drawerView) : base(drawerView) { } }
     }
 }
 
@@ -225,7 +210,6 @@ namespace Android.Support.V4.View
             get => adapter;
             set { if (adapter != null) adapter.Changed -= Relayout; adapter = value; current = 0; if (value != null) value.Changed += Relayout; Relayout(); }
         }
-        public int CurrentItem { get => current; set { current = value; Relayout(); } }
         void Relayout() => Device.Layout(this, () =>
         {
             if (page != null) adapter?.DestroyItem(this, current, page);

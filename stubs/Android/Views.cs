@@ -36,8 +36,7 @@ namespace Android.Views
         public void SetBackgroundResource(int resid) => background = resid;
         public void SetBackgroundColor(Color color) => background = color.ToArgb();
         public void ClearFocus() { }
-        public bool RequestFocus() => true;
-        public bool PerformClick() { Click?.Invoke(this, EventArgs.Empty); return Click != null; }
+        internal bool PerformClick() { Click?.Invoke(this, EventArgs.Empty); return Click != null; }
         internal virtual View Find(int id) => Id == id ? this : null;
         public T FindViewById<T>(int id) where T : View => Cast<T>(Find(id), id);
         public View FindViewById(int id) => Find(id);
@@ -52,12 +51,9 @@ namespace Android.Views
     {
         internal readonly List<View> children = new List<View>();
         public ViewGroup(Context context) : base(context) { }
-        public int ChildCount => children.Count;
-        public View GetChildAt(int index) => children[index];
         public virtual void AddView(View child) => AddView(child, -1);
         public virtual void AddView(View child, int index) { child.Parent = this; if (index < 0) children.Add(child); else children.Insert(index, child); }
         public void RemoveView(View child) => children.Remove(child);
-        public void RemoveAllViews() => children.Clear();
         internal override View Find(int id) => base.Find(id) ?? children.Select(c => c.Find(id)).FirstOrDefault(v => v != null);
         internal override IEnumerable<View> Shown => children;
 
@@ -138,9 +134,8 @@ namespace Android.Widget
         public TextView(Context context) : base(context) { }
         public virtual string Text { get; set; } = "";
         public Java.Lang.ICharSequence TextFormatted { get => new Text.SpannedString(Text); set => Text = value?.ToString(); }
-        public string Hint { get; set; }
+        internal string Hint;
         public Typeface Typeface { get; set; }
-        public void SetTextColor(Color color) { }
         internal override string State => "«" + Text + "»";
         internal override void Inflated(System.Xml.Linq.XElement e) { Text = AppFiles.Text(e, "text") ?? ""; Hint = AppFiles.Text(e, "hint"); }
     }
@@ -166,7 +161,7 @@ namespace Android.Widget
             set { if (isChecked == value) return; isChecked = value; CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value)); }
         }
         public event EventHandler<CheckedChangeEventArgs> CheckedChange;
-        public void Toggle() => Checked = !Checked;
+        internal void Toggle() => Checked = !Checked;
         internal override string State => (Checked ? "[x] " : "[ ] ") + base.State;
         internal override void Inflated(System.Xml.Linq.XElement e) { base.Inflated(e); isChecked = AppFiles.Attr(e, "checked") == "true"; }
         public class CheckedChangeEventArgs : EventArgs
@@ -191,7 +186,6 @@ namespace Android.Widget
     {
         public ProgressBar(Context context) : base(context) { }
         public int Progress { get; set; }
-        public int Max { get; set; } = 100;
         internal override string State => "(busy)";
     }
     public class RatingBar : ProgressBar
@@ -219,8 +213,7 @@ namespace Android.Widget
     {
         public ViewFlipper(Context context) : base(context) { }
         public int DisplayedChild { get; set; }
-        public void ShowNext() => DisplayedChild = (DisplayedChild + 1) % Math.Max(1, ChildCount);
-        public void ShowPrevious() => DisplayedChild = (DisplayedChild + ChildCount - 1) % Math.Max(1, ChildCount);
+        public void ShowNext() => DisplayedChild = (DisplayedChild + 1) % Math.Max(1, children.Count);
         public void SetInAnimation(Context context, int resourceID) { }
         public void SetOutAnimation(Context context, int resourceID) { }
         internal override IEnumerable<View> Shown => children.Skip(DisplayedChild).Take(1);
@@ -230,8 +223,7 @@ namespace Android.Widget
     {
         public SearchView(Context context) : base(context) { }
         public string Query { get; private set; } = "";
-        public string QueryHint { get; set; }
-        public void SetQuery(string query, bool submit) { Query = query ?? ""; if (submit) QueryTextSubmit?.Invoke(this, new QueryTextSubmitEventArgs(Query)); }
+        internal void SetQuery(string query, bool submit) { Query = query ?? ""; if (submit) QueryTextSubmit?.Invoke(this, new QueryTextSubmitEventArgs(Query)); }
         public event EventHandler<QueryTextSubmitEventArgs> QueryTextSubmit;
         internal override string State => "search «" + Query + "»";
         public class QueryTextSubmitEventArgs : EventArgs
@@ -342,7 +334,7 @@ namespace Android.Widget
         public ListView(Context context) : base(context) { }
         public ChoiceMode ChoiceMode { get; set; }
         public bool IsItemChecked(int position) => checkedRows.Contains(position);
-        public void SetItemChecked(int position, bool value)
+        internal void SetItemChecked(int position, bool value)
         {
             if (ChoiceMode == ChoiceMode.Single) checkedRows.Clear();
             if (value) checkedRows.Add(position); else checkedRows.Remove(position);
@@ -386,9 +378,8 @@ namespace Android.Graphics
         internal byte[] bytes;
         public int Width { get; private set; }
         public int Height { get; private set; }
-        public bool IsRecycled { get; private set; }
         internal Bitmap(byte[] b, int w, int h) { bytes = b; Width = w; Height = h; }
-        public void Recycle() => IsRecycled = true;
+        public void Recycle() { }
         public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) => new Bitmap(src.bytes, dstWidth, dstHeight);
         public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap(null, width, height);
         public sealed class Config { public static readonly Config Argb8888 = new Config(); }
