@@ -259,8 +259,10 @@ namespace flash
                         promotionProg.Visibility = ViewStates.Visible;
                         try
                         {
-                            ws.usePromotionCodeAsync("YOUR_SERVICE_KEY", prefs.GetInt("com.telronia.welvivik.sessionid", 0), utility.getUniqueID(), prefs.GetString("com.telronia.welvivik.systemtoken", ""), codeEditText.Text);
-                            ws.usePromotionCodeCompleted += (object sender3, usePromotionCodeCompletedEventArgs e2) =>
+                            // A proxy of its own per press, so an earlier press's handler does not answer again.
+                            WebService promotionWs = new WebService();
+                            promotionWs.usePromotionCodeAsync("YOUR_SERVICE_KEY", prefs.GetInt("com.telronia.welvivik.sessionid", 0), utility.getUniqueID(), prefs.GetString("com.telronia.welvivik.systemtoken", ""), codeEditText.Text);
+                            promotionWs.usePromotionCodeCompleted += (object sender3, usePromotionCodeCompletedEventArgs e2) =>
                             {
                                 if (e2.Error == null)
                                 {
@@ -437,6 +439,7 @@ namespace flash
             if (data!=null)
             {
                 string param = data.PathSegments.FirstOrDefault();
+                data = null;
                 if(!string.IsNullOrEmpty(param))
                 {
                     if(param=="OK")
