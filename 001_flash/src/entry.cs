@@ -85,6 +85,7 @@ namespace flash
         {
             timer.Cancel();
             StartActivity(goToSomeWhere);
+            Finish();
 
 
 

@@ -156,6 +156,7 @@ namespace flash
                     alert.SetPositiveButton("بزن بریم", (q, p) =>
                         {
                             this.StartActivity(goToMainPage);
+                            Finish();
                         });
                     alert.Show();
                 }
@@ -334,6 +335,7 @@ namespace flash
                     dlg.Hide();
                     this.StartActivity(goToMainPage);
                     Toast.MakeText(this, "وارد شدید", ToastLength.Short).Show();
+                    Finish();
                 }
                 else if (e.Result == activeReport.notRegistered)
                 {

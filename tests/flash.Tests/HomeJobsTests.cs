@@ -55,11 +55,9 @@ namespace flash.Tests
         public void J2_new_number_registers_and_the_next_start_skips_intro()
         {
             var s = Register("09127000001", "سینا");
-            Assert.Contains("== MainActivity", s);
+            Assert.Contains("(stack: MainActivity)", s);
             Assert.Contains("نام : سینا", Do("nav nav_menu_account"));
-            s = Start();
-            Assert.Contains("== MainActivity", s);
-            Assert.DoesNotContain("intro", s);
+            Assert.Contains("(stack: MainActivity)", Start());
         }
 
         [Fact]
@@ -110,6 +108,7 @@ namespace flash.Tests
             var s = EnterCode("09351112233", "device-1");
             Assert.Contains("== MainActivity", s);
             Assert.Contains("وارد شدید", s);
+            Assert.Contains("(stack: MainActivity)", s);
             Assert.Contains("نام : مریم", Do("nav nav_menu_account"));
         }
 
@@ -189,6 +188,9 @@ namespace flash.Tests
             new StudyMaker().makeStudy(pack.Id, new studySettings { newCard = 5, reviewCard = 5, learningType = learningModel.superWelvivik }, "مطالعه", false);
             var s = Start();
             Assert.Contains("alarms: 0 1 2 3 4 5", s);
+            Assert.Contains(Device.Alarms, a => a.StartsWith("0 at") && a.EndsWith("08:00 every 1.00:00:00"));
+            Assert.Contains(Device.Alarms, a => a.StartsWith("1 at") && a.EndsWith("18:00 every 1.00:00:00"));
+            Assert.Contains(Device.Alarms, a => a.StartsWith("5 at " + System.DateTime.Today.AddDays(30).ToString("yyyy-MM-dd")));
             Assert.Contains("صبحتون بخیر", Do("alarm 0"));
             Assert.Contains("سینا عزیز، هنوز کارت های امروز", Do("alarm 1"));
             Assert.Contains("توی این یک هفته", Do("alarm 3"));
