@@ -6,7 +6,7 @@ namespace flash.bll
 {
     public static class androidUtility
     {
-        public static Intent putPackDetailExtras(Intent intent, pack pack)
+        public static Intent putPackDetailExtras(this Intent intent, pack pack)
         {
             PersianCalendar persianCalendar = new PersianCalendar();
 

@@ -19,6 +19,7 @@ namespace flash.Model.viewHolders
 		public TextView priceTextView { get; private set; }
 		public RelativeLayout priceAndCorp { get; private set; }
 		public LinearLayout daynamic { get; private set; }
+		public RatingBar ratingBar { get; private set; }
 
 		/// <summary>
 		/// Every id must exist in the inflated row layout. FindViewById returns null for a missing
@@ -35,6 +36,9 @@ namespace flash.Model.viewHolders
 			priceTextView = itemView.FindViewById<TextView> (Resource.Id.textViewPackItemPrice);
 			priceAndCorp = itemView.FindViewById<RelativeLayout> (Resource.Id.packItemDynamicView);
 			daynamic = itemView.FindViewById < LinearLayout> (Resource.Id.daynamic);
+			ratingBar = itemView.FindViewById<RatingBar>(Resource.Id.ratingBar);
+
+			itemView.Click += (sender, e) => listener(base.AdapterPosition);
 		}
 
 	}
