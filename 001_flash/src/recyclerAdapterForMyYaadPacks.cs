@@ -109,7 +109,7 @@ namespace flash
                     form["requesttoken"] = "REQUEST_TOKEN_PLACEHOLDER";
                     form["pkgid"] = items[position].id.ToString();
 
-                    wC.UploadValuesAsync(new Uri("https://packs-service.example/service/getpackpic/"), form);
+                    wC.UploadValuesAsync(new Uri(flash.yadservice.WebService.BaseUrl + "/service/getpackpic/"), form);
                     wC.UploadValuesCompleted += (sender3, e3) =>
                     {
                         // Only a successful, non-empty reply is drawn and stored. Otherwise the

@@ -247,7 +247,7 @@ namespace flash
                             p["land"] = false.ToString();
                         else
                             p["land"] = true.ToString();
-                        wc.UploadValuesAsync(new Uri("https://banners.example/service/getbannerpic/"), p);
+                        wc.UploadValuesAsync(new Uri(flash.yadservice.WebService.BaseUrl + "/service/getbannerpic/"), p);
                         // The handler is attached after the upload starts; on error the banner
                         // stays empty and keeps its slot in the layout.
                         wc.UploadValuesCompleted += (sender3, e3) =>
