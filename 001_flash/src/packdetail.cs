@@ -80,20 +80,20 @@ namespace flash
             progbar = FindViewById<ProgressBar>(Resource.Id.packdetail_progbar);
             prefs = PreferenceManager.GetDefaultSharedPreferences(this);
             ws = new WebService();
-            ws.getCommentsCompleted += Ws_getCommentsCompleted;
+            ws.getCommentsByPackIdCompleted += Ws_getCommentsByPackIdCompleted;
             ws.getSamplePicCompleted += Ws_getSamplePicCompleted;
             ws.getOwnedPackagesCompleted += Ws_getOwnedPackagesCompleted;
-            ws.buyPackWithBalanceCompleted += Ws_buyPackWithBalanceCompleted;
-            ws.downloadPackCompleted += Ws_downloadPackCompleted;
+            ws.buyPackageCompleted += Ws_buyPackageCompleted;
+            ws.downloadPackageCompleted += Ws_downloadPackageCompleted;
             actionBTN.Click += ActionBTN_Click;
 
             if (new PackCrud().Where(p => p.globalId == packId).FirstOrDefault() != null)
                 showReceived();
             if (utility.isOnline(this))
             {
-                ws.getCommentsAsync(utility.apiKey, packId);
+                ws.getCommentsByPackIdAsync(utility.apiKey, packId);
                 for (int i = 0; i < Intent.GetIntExtra("sampleCount", 0); i++)
-                    ws.getSamplePicAsync(utility.requestToken, packId, i, i);
+                    ws.getSamplePicAsync(utility.apiKey, packId, i);
                 if (actionBTN.Enabled)
                     ws.getOwnedPackagesAsync(utility.apiKey, prefs.GetInt("com.telronia.welvivik.sessionid", 0), utility.getUniqueID(), prefs.GetString("com.telronia.welvivik.systemtoken", ""));
             }
@@ -115,7 +115,7 @@ namespace flash
             new Android.App.AlertDialog.Builder(this).SetMessage(message).SetPositiveButton("باشه", (x, v) => { }).Show();
         }
 
-        private void Ws_getCommentsCompleted(object sender, getCommentsCompletedEventArgs e)
+        private void Ws_getCommentsByPackIdCompleted(object sender, getCommentsByPackIdCompletedEventArgs e)
         {
             if (e.Error == null)
                 FindViewById<ListView>(Resource.Id.packdetail_comments).Adapter = new commentAdapter(this, e.Result.ToList());
@@ -148,27 +148,27 @@ namespace flash
             actionBTN.Enabled = false;
             progbar.Visibility = ViewStates.Visible;
             if (canDownload)
-                ws.downloadPackAsync(utility.apiKey, prefs.GetInt("com.telronia.welvivik.sessionid", 0), utility.getUniqueID(), prefs.GetString("com.telronia.welvivik.systemtoken", ""), packId);
+                ws.downloadPackageAsync(utility.apiKey, prefs.GetInt("com.telronia.welvivik.sessionid", 0), utility.getUniqueID(), prefs.GetString("com.telronia.welvivik.systemtoken", ""), packId);
             else
-                ws.buyPackWithBalanceAsync(utility.apiKey, prefs.GetInt("com.telronia.welvivik.sessionid", 0), utility.getUniqueID(), prefs.GetString("com.telronia.welvivik.systemtoken", ""), packId);
+                ws.buyPackageAsync(utility.apiKey, prefs.GetInt("com.telronia.welvivik.sessionid", 0), utility.getUniqueID(), prefs.GetString("com.telronia.welvivik.systemtoken", ""), packId);
         }
 
         /// <summary>
-        /// Too little balance comes back with the server's message, shown as it is.
+        /// The server answers "1" for a purchase, else its message (too little balance), shown as it is.
         /// </summary>
-        private void Ws_buyPackWithBalanceCompleted(object sender, buyPackWithBalanceCompletedEventArgs e)
+        private void Ws_buyPackageCompleted(object sender, buyPackageCompletedEventArgs e)
         {
-            if (e.Error == null && e.Result.successful)
+            if (e.Error == null && e.Result == "1")
             {
                 canDownload = true;
                 ActionBTN_Click(actionBTN, EventArgs.Empty);
                 return;
             }
             actionBTN.Enabled = true;
-            showError(e.Error == null ? e.Result.message : "خطا در برقراری ارتباط با سرور");
+            showError(e.Error == null ? e.Result : "خطا در برقراری ارتباط با سرور");
         }
 
-        private async void Ws_downloadPackCompleted(object sender, downloadPackCompletedEventArgs e)
+        private async void Ws_downloadPackageCompleted(object sender, downloadPackageCompletedEventArgs e)
         {
             if (e.Error != null || e.Result == null)
             {
@@ -185,11 +185,11 @@ namespace flash
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            ws.getCommentsCompleted -= Ws_getCommentsCompleted;
+            ws.getCommentsByPackIdCompleted -= Ws_getCommentsByPackIdCompleted;
             ws.getSamplePicCompleted -= Ws_getSamplePicCompleted;
             ws.getOwnedPackagesCompleted -= Ws_getOwnedPackagesCompleted;
-            ws.buyPackWithBalanceCompleted -= Ws_buyPackWithBalanceCompleted;
-            ws.downloadPackCompleted -= Ws_downloadPackCompleted;
+            ws.buyPackageCompleted -= Ws_buyPackageCompleted;
+            ws.downloadPackageCompleted -= Ws_downloadPackageCompleted;
         }
 
         /// <summary>

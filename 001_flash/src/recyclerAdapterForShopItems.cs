@@ -49,7 +49,7 @@ namespace flash
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
-            View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.shopItemRow, parent, false);
+            View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.newlayout_main_pack_row, parent, false);
             return new showPacksHolder(itemView, OnClick);
         }
     }
