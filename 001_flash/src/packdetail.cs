@@ -28,13 +28,13 @@ namespace flash
     [Activity(Label = "جزئیات بسته")]
     public class packdetail : AppCompatActivity
     {
-        WebService ws;
+        WebService ws, sampleWs;
         ISharedPreferences prefs;
         Button actionBTN;
         ProgressBar progbar;
         List<byte[]> samples = new List<byte[]>();
         RecyclerView sampleList;
-        int packId, price;
+        int packId, price, sampleIndex;
         bool canDownload;
 
         public override bool OnOptionsItemSelected(IMenuItem item)
@@ -70,7 +70,7 @@ namespace flash
                 FindViewById<TextView>(Resource.Id.packdetail_info).Text = "ویرایش " + Intent.GetIntExtra("edition", 0) + " (" + Intent.GetStringExtra("editionDate") + ")\n"
                     + "دسته: " + Intent.GetStringExtra("category") + "\n"
                     + "تعداد کارت: " + Intent.GetIntExtra("totalCards", 0) + "\n"
-                    + "حجم: " + Intent.GetIntExtra("packHajm", 0) + " کیلوبایت\n"
+                    + "حجم: " + Intent.GetIntExtra("packHajm", 0) + " بایت\n"
                     + "دریافت: " + Intent.GetIntExtra("totalDownload", 0);
 
             sampleList = FindViewById<RecyclerView>(Resource.Id.packdetail_samples);
@@ -79,9 +79,11 @@ namespace flash
             actionBTN = FindViewById<Button>(Resource.Id.packdetail_button);
             progbar = FindViewById<ProgressBar>(Resource.Id.packdetail_progbar);
             prefs = PreferenceManager.GetDefaultSharedPreferences(this);
+            // The proxy takes one call at a time: calls on ws follow each other, samples come one by one on sampleWs.
             ws = new WebService();
+            sampleWs = new WebService();
             ws.getCommentsByPackIdCompleted += Ws_getCommentsByPackIdCompleted;
-            ws.getSamplePicCompleted += Ws_getSamplePicCompleted;
+            sampleWs.getSamplePicCompleted += Ws_getSamplePicCompleted;
             ws.getOwnedPackagesCompleted += Ws_getOwnedPackagesCompleted;
             ws.buyPackageCompleted += Ws_buyPackageCompleted;
             ws.downloadPackageCompleted += Ws_downloadPackageCompleted;
@@ -92,10 +94,7 @@ namespace flash
             if (utility.isOnline(this))
             {
                 ws.getCommentsByPackIdAsync(utility.apiKey, packId);
-                for (int i = 0; i < Intent.GetIntExtra("sampleCount", 0); i++)
-                    ws.getSamplePicAsync(utility.apiKey, packId, i);
-                if (actionBTN.Enabled)
-                    ws.getOwnedPackagesAsync(utility.apiKey, prefs.GetInt("com.telronia.welvivik.sessionid", 0), utility.getUniqueID(), prefs.GetString("com.telronia.welvivik.systemtoken", ""));
+                nextSample();
             }
             else
                 showError("اتصال به فروشگاه مقدور نیست. لطفا دسترسی خود را به اینترنت بررسی کنید");
@@ -119,6 +118,14 @@ namespace flash
         {
             if (e.Error == null)
                 FindViewById<ListView>(Resource.Id.packdetail_comments).Adapter = new commentAdapter(this, e.Result.ToList());
+            if (actionBTN.Enabled)
+                ws.getOwnedPackagesAsync(utility.apiKey, prefs.GetInt("com.telronia.welvivik.sessionid", 0), utility.getUniqueID(), prefs.GetString("com.telronia.welvivik.systemtoken", ""));
+        }
+
+        private void nextSample()
+        {
+            if (sampleIndex < Intent.GetIntExtra("sampleCount", 0))
+                sampleWs.getSamplePicAsync(utility.apiKey, packId, sampleIndex++);
         }
 
         private void Ws_getSamplePicCompleted(object sender, getSamplePicCompletedEventArgs e)
@@ -128,6 +135,7 @@ namespace flash
                 samples.Add(e.Result);
                 sampleList.GetAdapter().NotifyDataSetChanged();
             }
+            nextSample();
         }
 
         /// <summary>
@@ -186,7 +194,7 @@ namespace flash
         {
             base.OnDestroy();
             ws.getCommentsByPackIdCompleted -= Ws_getCommentsByPackIdCompleted;
-            ws.getSamplePicCompleted -= Ws_getSamplePicCompleted;
+            sampleWs.getSamplePicCompleted -= Ws_getSamplePicCompleted;
             ws.getOwnedPackagesCompleted -= Ws_getOwnedPackagesCompleted;
             ws.buyPackageCompleted -= Ws_buyPackageCompleted;
             ws.downloadPackageCompleted -= Ws_downloadPackageCompleted;

@@ -108,7 +108,8 @@ namespace flash
             if (utility.isOnline(this))
             {
                 wb.getBasketsAsync(utility.requestToken);
-                wb.checkForUpdateAsync(utility.requestToken, versionCode);
+                // Its own state object: the proxy refuses a second call while the baskets call is out.
+                wb.checkForUpdateAsync(utility.requestToken, versionCode, new object());
             }
             else
             {

@@ -137,10 +137,14 @@ namespace flash.yadservice {
         public event checkForUpdateCompletedEventHandler checkForUpdateCompleted;
 
         public void checkForUpdateAsync(string requestToken, int versionCode) {
+            this.checkForUpdateAsync(requestToken, versionCode, null);
+        }
+
+        public void checkForUpdateAsync(string requestToken, int versionCode, object userState) {
             if ((this.checkForUpdateOperationCompleted == null)) {
                 this.checkForUpdateOperationCompleted = new SendOrPostCallback(this.OncheckForUpdateOperationCompleted);
             }
-            this.InvokeAsync("checkForUpdate", new object[] {requestToken, versionCode}, this.checkForUpdateOperationCompleted, null);
+            this.InvokeAsync("checkForUpdate", new object[] {requestToken, versionCode}, this.checkForUpdateOperationCompleted, userState);
         }
 
         private void OncheckForUpdateOperationCompleted(object arg) {
