@@ -22,7 +22,10 @@ namespace flash.Tests
         readonly List<string> output = new List<string>();
         public string Url { get; }
 
-        public ServerFixture()
+        public ServerFixture() : this(null) { }
+
+        /// <summary>A server of its own whose seed.json is first changed by editSeed.</summary>
+        internal ServerFixture(Func<string, string> editSeed)
         {
             var dll = typeof(ServerFixture).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "yadservice").Value;
             var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -30,7 +33,10 @@ namespace flash.Tests
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             Url = "http://127.0.0.1:" + port;
-            server = Process.Start(new ProcessStartInfo("dotnet", $"\"{Path.GetFullPath(dll)}\" --urls {Url}")
+            var seed = "";
+            if (editSeed != null)
+                File.WriteAllText(seed = Path.GetTempFileName(), editSeed(File.ReadAllText(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(dll)), "seed.json"))));
+            server = Process.Start(new ProcessStartInfo("dotnet", $"\"{Path.GetFullPath(dll)}\" --urls {Url}" + (seed != "" ? $" --seed \"{seed}\"" : ""))
             {
                 UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true,
                 WorkingDirectory = Path.GetDirectoryName(Path.GetFullPath(dll))
