@@ -11,10 +11,11 @@ namespace flash.bll
     {
         public static superWelvivik goToNextStep(btnSelect btn,superWelvivik model)
         {
-            // id and Card_id are saved first because "again" in learning step 2 replaces the model
-            // with a new one.
+            // id, Card_id and Study_id are saved first because "again" in learning step 2 replaces
+            // the model with a new one.
             int id = model.id;
             int cardId = model.Card_id;
+            int studyId = model.Study_id;
             if (model.status == algorithmEnum.learning)
             {
                 if (model.step == 1)
@@ -60,11 +61,11 @@ namespace flash.bll
                 {
                     if (btn == btnSelect.again)
                     {
-                        // A fresh model restarts learning with default fields; Study_id is not
-                        // copied over, unlike id and Card_id.
+                        // A fresh model restarts learning with default fields.
                         model = new superWelvivik();
                         model.id = id;
                         model.Card_id = cardId;
+                        model.Study_id = studyId;
                     }
                     if (btn == btnSelect.good)
                     {
