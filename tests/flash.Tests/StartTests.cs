@@ -1,4 +1,7 @@
 using System.IO;
+using flash.bll;
+using flash.Model;
+using flash.Model.Crud;
 using Xunit;
 
 namespace flash.Tests
@@ -23,7 +26,10 @@ namespace flash.Tests
         public void SignedInUserGoesHomeWithRemindersSet()
         {
             Assert.StartsWith("== MainActivity", SignIn());
+            int pack = DataLayerTests.ImportPack(1, new string[0], new string[0]);
+            var study = new StudyMaker().makeStudy(pack, new studySettings { learningType = learningModel.superWelvivik, newCard = 1, reviewCard = 1 }, "s", false);
             var entry = Start(keepHome: true);
+            Assert.Single(utility.convertStringToIntArray(new StudyCrud().Find(study.Id).todayModels));
             Assert.StartsWith("== entry", entry);
             Assert.Contains("alarms: 0 1 2 3 4 5", entry);
             Assert.StartsWith("== MainActivity", Do("wait"));
