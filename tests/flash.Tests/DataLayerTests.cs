@@ -59,24 +59,28 @@ namespace flash.Tests
         [Fact]
         public void ImporterRefusesAStreamNamingAnotherType()
         {
-            var ms = new MemoryStream();
-            new BinaryFormatter().Serialize(ms, new Foreign());
-            ms.Position = 0;
-            Assert.Throws<SerializationException>(() => new dataImporter().insertPackToDB(ms, null, "t", "d", 1));
+            foreach (var graph in new object[] { new Foreign(), EqualityComparer<Foreign>.Default })
+            {
+                var ms = new MemoryStream();
+                new BinaryFormatter().Serialize(ms, graph);
+                ms.Position = 0;
+                Assert.Throws<SerializationException>(() => new dataImporter().insertPackToDB(ms, null, "t", "d", 1));
+            }
             Assert.Equal(0, new PackCrud().packCount());
         }
 
         [Fact]
         public void DeletingAPackRemovesItsCardsAndStudies()
         {
-            int id = ImportPack(1, null, null);
-            int other = ImportPack(2, (string[])null);
+            int id = ImportPack(1, new[] { "a" }, null);
+            int other = ImportPack(2, new[] { "a" });
             new StudyMaker().makeStudy(id, Settings(learningModel.simpleStudy), "s", false);
             var pc = new PackCrud();
             Assert.True(pc.Delete(pc.Find(id)));
             Assert.Null(pc.Find(id));
             Assert.Empty(new CardCrud().getCardsOfThisPack(id));
             Assert.Single(new CardCrud().getCardsOfThisPack(other));
+            Assert.Single(new CardCrud().getCardsByTag(TagsNamed(other, "a"), other, false));
             Assert.Equal(0, new StudyCrud().studyCount());
         }
 
@@ -117,14 +121,27 @@ namespace flash.Tests
         public void MultiPackStudyNarrowsByTagAndCountsItsCards()
         {
             int a = ImportPack(1, new[] { "x" }, null);
-            int b = ImportPack(2, null, null);
+            int b = ImportPack(2, null, new[] { "x" });
             var whole = new StudyMaker().makeStudy(new List<int> { a, b }, Settings(learningModel.simpleStudy), "both");
             Assert.Equal(4, new StudyCrud().Find(whole.Id).totalCards);
             Assert.Equal(4, new simpleCrud().Where(s => s.Study_id == whole.Id).Count());
 
             var tagged = new StudyMaker().makeStudy(new List<int> { a, b }, Settings(learningModel.superWelvivik, TagsNamed(a, "x")), "x");
             var saved = new StudyCrud().Find(tagged.Id);
-            Assert.Equal(new object[] { 1, 1, learningModel.superWelvivik }, new object[] { saved.totalCards, saved.todayavailableNew, saved.learningType });
+            Assert.Equal(new object[] { 2, 2, learningModel.superWelvivik }, new object[] { saved.totalCards, saved.todayavailableNew, saved.learningType });
+        }
+
+        [Fact]
+        public void CacheRowsAddedAndUpdatedWithoutAutosaveAllLandOnSave()
+        {
+            var cc = new cacheCrud();
+            Assert.True(cc.Add(new cache { type_id = 1, CacheType = cacheType.packIcon, dateOfCache = DateTime.Now }, false));
+            Assert.True(cc.Add(new cache { type_id = 2, CacheType = cacheType.packIcon, dateOfCache = DateTime.Now }, false));
+            var first = cc.Where(c => c.type_id == 1).Single();
+            first.type_id = 3;
+            Assert.True(cc.Update(first, false));
+            cc.saveChanges();
+            Assert.Equal(new[] { 2, 3 }, new cacheCrud().Select().ToList().Select(c => c.type_id).OrderBy(t => t));
         }
 
         [Fact]

@@ -128,7 +128,8 @@ namespace flash.bll
             return cc.Where(p => p.Id == id).FirstOrDefault();
         }
 
-        // Only lets pack files name the shared pack types and plain system types.
+        // Only lets pack files name the shared pack types and plain system types, generic
+        // arguments included.
         private sealed class PackBinder : SerializationBinder
         {
             public override Type BindToType(string assemblyName, string typeName)
@@ -145,6 +146,23 @@ namespace flash.bll
                     string ns = dot < 0 ? "" : name.Substring(0, dot);
                     if (ns == "System" || ns == "System.Collections.Generic")
                     {
+                        // A generic type's arguments, bare or as [name, assembly], pass this same check.
+                        for (int i = name.Length, depth = 0, start = 0; i < typeName.Length; i++)
+                        {
+                            char c = typeName[i];
+                            if (depth == 1 && (c == ',' || c == ']'))
+                            {
+                                string arg = typeName.Substring(start, i - start).Trim();
+                                bool qualified = arg.StartsWith("[");
+                                if (qualified) arg = arg.Substring(1, arg.Length - 2);
+                                int comma = qualified ? arg.IndexOf(',', arg.LastIndexOf(']') + 1) : -1;
+                                string argAssembly = comma < 0 ? assemblyName : arg.Substring(comma + 1).Trim();
+                                if (arg.Length > 0) BindToType(argAssembly, comma < 0 ? arg : arg.Substring(0, comma));
+                                start = i + 1;
+                            }
+                            if (c == '[' && depth++ == 0) start = i + 1;
+                            if (c == ']') depth--;
+                        }
                         return null;
                     }
                 }

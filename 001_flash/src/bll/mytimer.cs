@@ -10,6 +10,7 @@ namespace flash.bll
         System.Timers.Timer _timer;
         long _tickTimeSpanMillisecond;
         long _totalTimeSpanMillisecond;
+        long _leftMillisecond;
 
         public mytimer(long totalTimeSpanMillisecond, long tickTimeSpanMillisecond)
         {
@@ -24,17 +25,18 @@ namespace flash.bll
         public void Start()
         {
 
-            // Each Start adds another Elapsed handler, so a second Start on the same instance
-            // subtracts the tick twice per interval and raises onTick twice. The remaining time is
-            // never reset, so after finishing a restart begins below zero and stops on the first
-            // tick.
+            // Each Start replaces the timer, and its Elapsed handler, and counts down the whole
+            // time again.
+            _timer.Dispose();
+            _timer = new System.Timers.Timer(_tickTimeSpanMillisecond);
+            _leftMillisecond = _totalTimeSpanMillisecond;
             _timer.Elapsed += (s, e) =>
             {
                 // Elapsed runs on a thread-pool thread, so onTick and onFinish subscribers are not
                 // on the UI thread.
-                _totalTimeSpanMillisecond -= _tickTimeSpanMillisecond;
-                this.onTick?.Invoke(this, _totalTimeSpanMillisecond);
-                if (_totalTimeSpanMillisecond <= 0)
+                _leftMillisecond -= _tickTimeSpanMillisecond;
+                this.onTick?.Invoke(this, _leftMillisecond);
+                if (_leftMillisecond <= 0)
                 {
                     this._timer.Stop();
                     this.onFinish?.Invoke(this, new EventArgs());

@@ -26,8 +26,8 @@ namespace flash.bll
         }
 
         /// <summary>
-        /// Multi-pack overload: cards from every id in packId are gathered, and packId must not be
-        /// empty when tags are set because First() is called on it.
+        /// Multi-pack overload: cards from every id in packId are gathered, and with tags set each
+        /// pack's tagged and favourite cards are kept.
         /// </summary>
         public Study makeStudy(List<int> packId, studySettings setting, String name)
         {
@@ -38,9 +38,9 @@ namespace flash.bll
             if (setting.tags != null)
             {
                 List<Card> cardByTag = new List<Card>();
-                // The tag lookup reads only the first pack, so with tags set, cards from the other
-                // packs survive only if that lookup also returns them.
-                cardByTag = cc.getCardsByTag(setting.tags, packId.First(), true);
+                // The tag lookup reads each pack in turn.
+                foreach (int item in packId)
+                    cardByTag.AddRange(cc.getCardsByTag(setting.tags, item, true));
                 // ToList() iterates over a copy so cards can be removed from the list inside the
                 // loop.
                 foreach (var item in cards.ToList())

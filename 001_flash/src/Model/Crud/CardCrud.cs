@@ -11,6 +11,7 @@ namespace flash.Model.Crud
     public class CardCrud
     {
         private SQLiteConnection db;
+        private readonly object dbLock = new object();
         public CardCrud()
         {
             var databasePath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
@@ -22,7 +23,7 @@ namespace flash.Model.Crud
 
         public bool Update(Card entity)
         {
-            lock (new object())
+            lock (dbLock)
             {
                 try
                 {
@@ -75,7 +76,7 @@ namespace flash.Model.Crud
 
         /// <summary>
         /// Every card linked to the tag is fetched one by one. The pack filter is applied only
-        /// afterwards, in memory.
+        /// afterwards, in memory, and skips links whose card was deleted with its pack.
         /// </summary>
         public List<Card> getCardsByTag(int tagId,int pkgId)
         {
@@ -85,7 +86,7 @@ namespace flash.Model.Crud
                 ls.Add(db.Find<Card>(tagCard.Card_Id));
             }
 
-            return ls.Where(p => p.Pack_Id == pkgId).ToList();
+            return ls.Where(p => p != null && p.Pack_Id == pkgId).ToList();
         }
 
         public Task<List<Card>> getCardsByTagAsync(int tagId, int pkgId)
@@ -132,7 +133,7 @@ namespace flash.Model.Crud
         {
             if (autosave)
             {
-                lock (new object())
+                lock (dbLock)
                 {
                     db.Insert(entity);
                     // This reads the rowid of the card just inserted, so it must come straight
@@ -178,7 +179,7 @@ namespace flash.Model.Crud
                 // into one batch that a single save() commits.
                 if (!db.IsInTransaction)
                     db.BeginTransaction();
-                lock (new object())
+                lock (dbLock)
                 {
                     //getting all current tags
                     List<Tags> tgs = new List<Tags>();
@@ -230,7 +231,7 @@ namespace flash.Model.Crud
         //Delete a specific Card by passed object  
         public bool Delete(Card entity)
         {
-            lock (new object())
+            lock (dbLock)
             {
                 try
                 {
@@ -249,7 +250,7 @@ namespace flash.Model.Crud
         //Delete a specific Card by passed id 
         public bool Delete(int id)
         {
-            lock (new object())
+            lock (dbLock)
             {
                 try
                 {
@@ -264,7 +265,7 @@ namespace flash.Model.Crud
 
         public Card Find(int id)
         {
-            lock (new object())
+            lock (dbLock)
             {
                 try
                 {
@@ -281,7 +282,7 @@ namespace flash.Model.Crud
         //Here we return the dtabase table as IQueryable to quickly convert them to a List  
         public System.Linq.IQueryable<Card> Select()
         {
-            lock (new object())
+            lock (dbLock)
             {
                 try
                 {
@@ -296,7 +297,7 @@ namespace flash.Model.Crud
 
         public System.Linq.IQueryable<Card> Where(Expression<Func<Card, bool>> predicate)
         {
-            lock (new object())
+            lock (dbLock)
             {
                 try
                 {

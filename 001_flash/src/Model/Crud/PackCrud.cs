@@ -12,6 +12,7 @@ namespace flash.Model.Crud
     public class PackCrud
     {
         SQLiteConnection db;
+        readonly object dbLock = new object();
         SQLiteAsyncConnection dbAsync;
         public PackCrud()
         {
@@ -99,9 +100,9 @@ namespace flash.Model.Crud
 
 		public bool Update(Pack entity)
         {
-            // A fresh object per call means no two callers ever share this lock, so calls are not
-            // serialized against each other.
-            lock (new object())
+            // One lock per instance, so calls that share this connection, getAllAsync's pool
+            // thread included, run one at a time.
+            lock (dbLock)
             {
                 try
                 {
@@ -126,7 +127,7 @@ namespace flash.Model.Crud
         /// <returns></returns>
 		public int Add(Pack entity)
 		{
-			lock (new object())
+			lock (dbLock)
 			{
 				try
 				{
@@ -143,7 +144,7 @@ namespace flash.Model.Crud
         /// </summary>
         public bool Delete(Pack entity)
         {
-            lock (new object())
+            lock (dbLock)
             {
                 try
                 {
@@ -173,7 +174,7 @@ namespace flash.Model.Crud
         /// </summary>
         public bool Delete(int id)
         {
-            lock (new object())
+            lock (dbLock)
             {
                 try
                 {
@@ -187,7 +188,7 @@ namespace flash.Model.Crud
 
         public Pack Find(int id)
         {
-            lock (new object())
+            lock (dbLock)
             {
                 try
                 {
@@ -207,7 +208,7 @@ namespace flash.Model.Crud
 
         public List<Pack> getAll()
         {
-            lock (new object())
+            lock (dbLock)
             {
                 try
                 {
@@ -236,7 +237,7 @@ namespace flash.Model.Crud
         /// </summary>
         public IQueryable<Pack> Select()
         {
-            lock (new object())
+            lock (dbLock)
             {
                 try
                 {
@@ -250,7 +251,7 @@ namespace flash.Model.Crud
         {
 
 
-            lock (new object())
+            lock (dbLock)
             {
                 try
                 {

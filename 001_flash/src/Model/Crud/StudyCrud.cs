@@ -16,6 +16,7 @@ namespace flash.Model.Crud
     public class StudyCrud : IDisposable
     {
         private SQLiteConnection db;
+        private readonly object dbLock = new object();
 
         public StudyCrud()
         {
@@ -28,7 +29,7 @@ namespace flash.Model.Crud
         public bool Update(Study entity)
         {
             bool result;
-            lock (new Object())
+            lock (dbLock)
             {
                 try
                 {
@@ -48,7 +49,7 @@ namespace flash.Model.Crud
         public int Add(Study entity)
         {
             int result;
-            lock (new Object())
+            lock (dbLock)
             {
                 try
                 {
@@ -75,7 +76,7 @@ namespace flash.Model.Crud
             Study_Card item = new Study_Card();
             item.Card_Id = card.Id;
             item.Study_Id = stud.Id;
-            lock (new Object())
+            lock (dbLock)
             {
                 try
                 {
@@ -111,7 +112,7 @@ namespace flash.Model.Crud
         public bool Delete(Study entity)
         {
             bool result;
-            lock (new Object())
+            lock (dbLock)
             {
                 try
                 {
@@ -131,7 +132,7 @@ namespace flash.Model.Crud
         public bool Delete(int id)
         {
             bool result;
-            lock (new Object())
+            lock (dbLock)
             {
                 try
                 {
@@ -173,7 +174,7 @@ namespace flash.Model.Crud
         public Study Find(int id)
         {
             Study result;
-            lock (new Object())
+            lock (dbLock)
             {
                 result = (from x in db.Table<Study>() where x.Id == id select x).FirstOrDefault();
             }
@@ -184,7 +185,7 @@ namespace flash.Model.Crud
         public IQueryable<Study> Select()
         {
             IQueryable<Study> result;
-            lock (new Object())
+            lock (dbLock)
             {
                 try
                 {
@@ -204,7 +205,7 @@ namespace flash.Model.Crud
         public IQueryable<Study> Where(Expression<Func<Study, bool>> predicate)
         {
             IQueryable<Study> result;
-            lock (new Object())
+            lock (dbLock)
             {
                 try
                 {

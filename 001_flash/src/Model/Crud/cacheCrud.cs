@@ -13,6 +13,7 @@ namespace flash.Model.Crud
     public class cacheCrud
     {
         private SQLiteConnection db;
+        private readonly object dbLock = new object();
         private SQLiteAsyncConnection dbAsync;
         /// <summary>
         /// With AsyncOnly true the blocking connection is never created, so every non-async method
@@ -36,9 +37,8 @@ namespace flash.Model.Crud
         }
         public bool Update(cache entity, bool autosave)
         {
-            // The lock object is new on each call, so no two callers ever share it and calls are
-            // not serialized against each other.
-            lock(new object())
+            // One lock per instance, so calls that share this connection run one at a time.
+            lock (dbLock)
             {
                 try
                 {
@@ -46,9 +46,10 @@ namespace flash.Model.Crud
                         return Convert.ToBoolean(db.Update(entity));
                     else
                     {
-                        // With autosave false a transaction is opened and left open; the row is
-                        // written only once saveChanges commits it.
-                        db.BeginTransaction();
+                        // With autosave false a transaction is opened if none is open yet and left
+                        // open; the row is written only once saveChanges commits it.
+                        if (!db.IsInTransaction)
+                            db.BeginTransaction();
                         return Convert.ToBoolean(db.Update(entity));
                     }
                 }
@@ -86,7 +87,7 @@ namespace flash.Model.Crud
         }
         public bool Add(cache entity,bool autosave)
         {
-            lock (new object())
+            lock (dbLock)
             {
                 try
                 {
@@ -95,8 +96,9 @@ namespace flash.Model.Crud
                     else
                     {
                         // Same pattern as Update: rows stay pending until saveChanges; a second
-                        // call here starts another transaction while one is open.
-                        db.BeginTransaction();
+                        // call here joins the transaction already open.
+                        if (!db.IsInTransaction)
+                            db.BeginTransaction();
                         return Convert.ToBoolean(db.Insert(entity));
                     }
                 }
@@ -131,7 +133,7 @@ namespace flash.Model.Crud
         }
         public bool Delete(cache entity)
         {
-            lock(new object())
+            lock (dbLock)
             {
                 try
                 {
@@ -159,7 +161,7 @@ namespace flash.Model.Crud
 
         public cache Find(int id)
         {
-            lock (new object())
+            lock (dbLock)
             {
                 try
                 {
@@ -218,7 +220,7 @@ namespace flash.Model.Crud
         }
         public IQueryable<cache> Where(Expression<Func<cache, bool>> predicate)
          {
-            lock (new object())
+            lock (dbLock)
             {
                 try
                 {

@@ -11,6 +11,7 @@ namespace flash.Model.Crud
 public class simpleCrud
 {
 	private SQLiteConnection db;
+	private readonly object dbLock = new object();
 	
 	public simpleCrud()
 	{
@@ -21,7 +22,7 @@ public class simpleCrud
 	
 	public bool Update(simple entity)
 	{
-		lock (new object())
+		lock (dbLock)
 		{
 		try
 		{
@@ -37,13 +38,13 @@ public class simpleCrud
 	public int Add(simple entity,bool autosave = true)
 	{
 		// Returns the inserted row count, or 0 when the insert throws.
-		if (autosave) { lock (new object()) { try {return db.Insert(entity);}catch { return 0; } } }
+		if (autosave) { lock (dbLock) { try {return db.Insert(entity);}catch { return 0; } } }
 		
 		// Without autosave, the first insert opens a transaction and later ones join it, so
 		// nothing is stored until save() commits.
 		if(!db.IsInTransaction){db.BeginTransaction();}
 
-		lock (new object()) {  try{
+		lock (dbLock) {  try{
 		return db.Insert(entity);
 		}
 		catch {
@@ -61,7 +62,7 @@ public class simpleCrud
 	
 	public bool Delete(simple entity)
 	{
-		lock (new object())
+		lock (dbLock)
 		{
 		try
 		{
@@ -75,7 +76,7 @@ public class simpleCrud
 	
 	public bool Delete(int id)
 	{
-		lock (new object())
+		lock (dbLock)
 		{
 		try
 		{
@@ -89,7 +90,7 @@ public class simpleCrud
 	
 	public simple Find(int id)
 	{
-		lock (new object())
+		lock (dbLock)
 		{
 		// Null when no row has this id.
 		return db.Table<simple>().FirstOrDefault(x => x.id == id);
@@ -98,7 +99,7 @@ public class simpleCrud
 
 	public IQueryable<simple> Select()
 	{
-		lock (new object()) { try {
+		lock (dbLock) { try {
 		
 		return db.Table<simple>().AsQueryable();    
 		
@@ -109,7 +110,7 @@ public class simpleCrud
 
 	public IQueryable<simple> Where(Expression<Func<simple, bool>> predicate)
 	{
-		lock (new object()) { try {
+		lock (dbLock) { try {
 		
 		return db.Table<simple>().Where(predicate).AsQueryable();    
 		

@@ -14,6 +14,7 @@ namespace flash.Model.Crud
     public class superWelvivikCrud
     {
         SQLiteConnection db;
+        readonly object dbLock = new object();
 
         public superWelvivikCrud()
         {
@@ -25,7 +26,7 @@ namespace flash.Model.Crud
 
         public bool Update(superWelvivik entity)
         {
-            lock (new object())
+            lock (dbLock)
             {
                 try
                 {
@@ -45,7 +46,7 @@ namespace flash.Model.Crud
             if (autosave)
             {
 
-                lock (new object())
+                lock (dbLock)
                 {
                     try
                     {
@@ -67,7 +68,7 @@ namespace flash.Model.Crud
                 {
                     db.BeginTransaction();
                 }
-                lock (new object())
+                lock (dbLock)
                 {
                     try
                     {
@@ -88,7 +89,7 @@ namespace flash.Model.Crud
 
         public bool Delete(superWelvivik entity)
         {
-            lock (new object())
+            lock (dbLock)
             {
                 try
                 {
@@ -104,7 +105,7 @@ namespace flash.Model.Crud
 
         public bool Delete(int id)
         {
-            lock (new object())
+            lock (dbLock)
             {
                 try
                 {
@@ -119,7 +120,7 @@ namespace flash.Model.Crud
 
         public superWelvivik Find(int id)
         {
-            lock (new object())
+            lock (dbLock)
             {
                 // Null when no row has this id.
                 return
@@ -131,7 +132,7 @@ namespace flash.Model.Crud
 
         public IQueryable<superWelvivik> Select()
         {
-            lock (new object())
+            lock (dbLock)
             {
                 try
                 {
@@ -148,7 +149,7 @@ namespace flash.Model.Crud
 
         public IQueryable<superWelvivik> Where(Expression<Func<superWelvivik, bool>> predicate)
         {
-            lock (new object())
+            lock (dbLock)
             {
                 try
                 {
