@@ -144,6 +144,7 @@ namespace flash
         }
         private void Ws_getBalanceCompleted(object sender, getBalanceCompletedEventArgs e)
         {
+            if (IsFinishing) return;
             if (e.Error == null)
             {
                 preAmount = e.Result;
@@ -480,7 +481,11 @@ namespace flash
         private void DrawerLayout_DrawerClosed(object sender, DrawerLayout.DrawerClosedEventArgs e)
         {
             if (aa != null)
+            {
                 this.StartActivity(aa);
+                this.OverridePendingTransition(Resource.Animation.anim2, Resource.Animation.anim1);
+            }
+            aa = null;
 
 
         }

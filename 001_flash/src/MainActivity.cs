@@ -80,7 +80,9 @@ namespace flash
             if (toNavigators != null)
             {
                 StartActivity(toNavigators);
+                OverridePendingTransition(Resource.Animation.in_leftToRight, Resource.Animation.out_leftToRight);
             }
+            toNavigators = null;
         }
 
         void NavigationView_NavigationItemSelected(object sender, NavigationView.NavigationItemSelectedEventArgs e)
@@ -109,8 +111,6 @@ namespace flash
                     toNavigators = new Intent(this, typeof(ContactUs));
                     break;
             }
-            if (toNavigators != null)
-                OverridePendingTransition(Resource.Animation.in_leftToRight, Resource.Animation.out_leftToRight);
             // The close raises DrawerClosed, which starts the stored intent.
             drawerLayout.CloseDrawers();
         }

@@ -104,7 +104,9 @@ namespace flash
             if (toNavigators != null)
             {
                 StartActivity(toNavigators);
+                OverridePendingTransition(Resource.Animation.in_leftToRight, Resource.Animation.out_leftToRight);
             }
+            toNavigators = null;
 
         }
         void NavigationView_NavigationItemSelected(object sender, NavigationView.NavigationItemSelectedEventArgs e)

@@ -274,7 +274,9 @@ namespace flash
 			if (aa != null)
 			{
 				StartActivity(aa);
+				OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
 			}
+			aa = null;
 		}
 		void NavigationView_NavigationItemSelected(object sender, NavigationView.NavigationItemSelectedEventArgs e)
 		{

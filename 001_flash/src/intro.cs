@@ -9,6 +9,7 @@ using Android.Views;
 using System;
 using SQLite;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using flash.yadservice;
 using System.Text.RegularExpressions;
 using flash.bll;
@@ -96,8 +97,7 @@ namespace flash
             // its Completed event reports an error.
             wb.Timeout = 20000;
 			// This is the five-second window for the second back press. Each first press calls
-			// Start again, and with mytimer's shared remaining time a later window ends on its
-			// first tick.
+			// Start again, which gives a whole new window.
 			backTimer = new mytimer(5000, 1000);
 			backTimer.onFinish += BackTimer_onFinish;
 
@@ -318,17 +318,17 @@ namespace flash
             timerTextView.Text = "(" + countDownToRetry.Minutes + ":" + countDownToRetry.Seconds + ")";
         }
 
-        private void Wb_activeSessionCompleted(object sender, activeSessionCompletedEventArgs e)
+        private async void Wb_activeSessionCompleted(object sender, activeSessionCompletedEventArgs e)
         {
             if (e.Error == null)
             {
 
-                // On success the name is fetched with a blocking call on the UI thread, using the
-                // session id stored by the SMS callback. The countdown is cancelled so its ticks
-                // stop touching this screen after the user leaves.
+                // On success the name is fetched with a blocking call on a pool thread, so the UI
+                // thread stays free, using the session id stored by the SMS callback. The countdown
+                // is cancelled so its ticks stop touching this screen after the user leaves.
                 if ((int)e.Result == (int)activeReport.successful)
                 {
-                    editor.PutString("com.telronia.welvivik.username",wb.getName(utility.apiKey,prefs.GetInt("com.telronia.welvivik.sessionid", 0),utility.getUniqueID(),prefs.GetString("com.telronia.welvivik.systemtoken", "")));
+                    editor.PutString("com.telronia.welvivik.username",await Task.Run(() => wb.getName(utility.apiKey,prefs.GetInt("com.telronia.welvivik.sessionid", 0),utility.getUniqueID(),prefs.GetString("com.telronia.welvivik.systemtoken", ""))));
                     editor.PutBoolean("com.telronia.welvivik.useractivated", true);
                     editor.Apply();
                     tt.Cancel();
@@ -354,7 +354,7 @@ namespace flash
                     Toast.MakeText(this, "کد وارد شده انقضا شده است  . کد جدیدی برای شما ارسال شد", ToastLength.Long).Show();
                     // An expired code makes this screen request a new SMS by itself. The loading
                     // dialog is not shown for this call, though the callback hides it.
-                    wb.generateSMSCodeAndSendAsync(utility.apiKey,"+98" + phoneNumber.Text, utility.getUniqueID(), deviceType.android);
+                    wb.generateSMSCodeAndSendAsync(utility.apiKey,"+98" + phoneNumber.Text.TrimStart('0'), utility.getUniqueID(), deviceType.android);
                 }
                 else
                 {
@@ -375,9 +375,8 @@ namespace flash
 
         private void ConfirmPhoneNextBtn_Click(object sender, EventArgs e)
         {
-            // Only the length is checked. Non-digit input of length 6 makes Convert.ToInt32 throw
-            // here.
-            if (ConfirmCode.Text.Length == 6)
+            // Only six digits pass, so Convert.ToInt32 below always has a number to read.
+            if (Regex.IsMatch(ConfirmCode.Text, "^[0-9]{6}$"))
             {
                 if (utility.isOnline(this))
                 {
@@ -403,7 +402,7 @@ namespace flash
 
         /// <summary>
         /// The button stays disabled until the countdown's onFinish enables it again. If the user
-        /// is offline it stays disabled, because no new countdown starts.
+        /// is offline, or the send fails, no new countdown starts, so it is enabled again at once.
         /// </summary>
         private void ResendSMSBtn_Click(object sender, EventArgs e)
         {
@@ -412,13 +411,14 @@ namespace flash
             if (utility.isOnline(this))
             {
                 dlg.Show();
-                wb.generateSMSCodeAndSendAsync(utility.apiKey,"+98" + phoneNumber.Text, utility.getUniqueID(), deviceType.android);
+                wb.generateSMSCodeAndSendAsync(utility.apiKey,"+98" + phoneNumber.Text.TrimStart('0'), utility.getUniqueID(), deviceType.android);
             }
             else
             {
                 alert.SetMessage("خطا در برقراری ارتباط  با سرور . لطفا  دسترسی خود را به اینترنت برسی کنید و دوباره تلاش کنید");
                 alert.SetPositiveButton("باشه", (q, p) => {  });
                 alert.Show();
+                resendSMSBtn.Enabled = true;
                 return;
             }
         }
@@ -463,19 +463,19 @@ namespace flash
                 alert.SetMessage("خطا در برقراری ارتباط  با سرور . لطفا  دسترسی خود را به اینترنت برسی کنید و دوباره تلاش کنید");
                 alert.SetPositiveButton("باشه", (x, p) => {  });
                 alert.Show();
+                resendSMSBtn.Enabled = true;
             }
         }
 
         private void SendSMSBtn_Click(object sender, EventArgs e)
         {
             // The accepted number is 10 digits beginning with 9, or 11 with a leading 0, and the
-            // second digit is 0 to 3. The text is prefixed with "+98" as typed, so a leading 0 is
-            // sent as well.
+            // second digit is 0 to 3. The leading 0 is dropped where "+98" takes its place.
             if (Regex.IsMatch(phoneNumber.Text, "^0?9[0123]\\d{8}$"))
             {
                 if (utility.isOnline(this))
                 {
-                    wb.generateSMSCodeAndSendAsync(utility.apiKey,"+98" + phoneNumber.Text, utility.getUniqueID(), deviceType.android);
+                    wb.generateSMSCodeAndSendAsync(utility.apiKey,"+98" + phoneNumber.Text.TrimStart('0'), utility.getUniqueID(), deviceType.android);
                     dlg.Show();
                 }
                 else

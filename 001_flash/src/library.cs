@@ -171,7 +171,9 @@ namespace flash
         void DrawerLayout_DrawerClosed(object sender, DrawerLayout.DrawerClosedEventArgs e) {
             if (aa != null) {
                 this.StartActivity(aa);
+                this.OverridePendingTransition(Resource.Animation.translate_in_from_bottom, Resource.Animation.translate_out_from_bottom);
             }
+            aa = null;
         }
 
         private void Grid_ItemClick(object sender, AdapterView.ItemClickEventArgs e) {

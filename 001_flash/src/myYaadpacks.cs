@@ -172,6 +172,7 @@ namespace flash
         }
         private void Wb_getOwnedPackagesCompleted(object sender, getOwnedPackagesCompletedEventArgs e)
         {
+            if (IsFinishing) return;
             if (e.Error == null)
             {
                 // Only e.Error is checked here; the Result array is turned into a list as it is.
@@ -211,7 +212,9 @@ namespace flash
             if (aa != null)
             {
                 StartActivity(aa);
+                OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
             }
+            aa = null;
         }
         private void NavigationView_NavigationItemSelected(object sender, NavigationView.NavigationItemSelectedEventArgs e)
         {

@@ -113,10 +113,12 @@ namespace flash
                     {
                         // Only a successful, non-empty reply is drawn and stored. Otherwise the
                         // image view keeps what it had, and the next bind tries the server again.
+                        // A holder rebound to another pack meanwhile keeps that pack's icon.
                         if (e3.Error == null && !e3.Cancelled && e3.Result != null && e3.Result.Length != 0)
                         {
 
-                            vh.image.SetImageBitmap(BitmapFactory.DecodeByteArray(e3.Result, 0, e3.Result.Length));
+                            if (vh.AdapterPosition == position)
+                                vh.image.SetImageBitmap(BitmapFactory.DecodeByteArray(e3.Result, 0, e3.Result.Length));
                             mycache = new cache();
                             mycache.photo = e3.Result;
                             // The stamp is the download time, so the three-day rule above counts

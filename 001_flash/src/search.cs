@@ -177,6 +177,7 @@ namespace flash
         }
         private void Ws_searchAQueryCompleted(object sender, searchAQueryCompletedEventArgs e)
         {
+            if (IsFinishing) return;
             // Re-enable search and hide the spinner first, whatever the outcome.
             searchView.Enabled = true;
             progbar.Visibility = ViewStates.Gone;
@@ -278,7 +279,9 @@ namespace flash
             if (aa != null)
             {
                 StartActivity(aa);
+                OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
             }
+            aa = null;
         }
         private void NavigationView_NavigationItemSelected(object sender, NavigationView.NavigationItemSelectedEventArgs e)
         {

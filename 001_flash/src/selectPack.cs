@@ -122,6 +122,8 @@ namespace flash
                 // call.
                 db.getPackagesByGroupIdCompleted += new getPackagesByGroupIdCompletedEventHandler((sender, e) =>
                 {
+                    // A screen already left shows no dialog for a late answer.
+                    if (IsFinishing) return;
                     if (e.Error == null)
                     {
                         recyclerAdapterForShopItems adapter = new recyclerAdapterForShopItems(this, e.Result.ToList());

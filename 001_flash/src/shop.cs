@@ -211,11 +211,14 @@ namespace flash
             if (aa != null)
             {
                 StartActivity(aa);
+                OverridePendingTransition(Resource.Animation.r2l_enter, Resource.Animation.r2l_exit);
             }
+            aa = null;
         }
 
         private void Wb_getGroupsByParrentIdCompleted(object sender, getGroupsByParrentIdCompletedEventArgs e)
         {
+            if (IsFinishing) return;
             if (e.Error == null)
             {
                 thisGroups = e.Result;
@@ -320,9 +323,10 @@ namespace flash
             view.FindViewById<Android.Widget.TextView>(Resource.Id.customLibraryGrid1_packCardCount).Typeface = face;
             view.FindViewById<Android.Widget.TextView>(Resource.Id.customLibraryGrid1_packCardCount).Text = item.cardsCount.ToString() + " کارت";
 
-            // Null and empty image data are both skipped, leaving the layout's default image; a
-            // recycled view may still show the previous item's picture.
-            if (item.img != null) if (item.img.Length != 0) view.FindViewById<Android.Widget.ImageView>(Resource.Id.customLibraryGrid1_packImage).SetImageBitmap(utility.getRoundedCornerBitmap(Android.Graphics.BitmapFactory.DecodeByteArray(item.img, 0, item.img.Length), 35));
+            // Null and empty image data both clear the picture, so a recycled view does not keep the
+            // previous item's picture.
+            if (item.img != null && item.img.Length != 0) view.FindViewById<Android.Widget.ImageView>(Resource.Id.customLibraryGrid1_packImage).SetImageBitmap(utility.getRoundedCornerBitmap(Android.Graphics.BitmapFactory.DecodeByteArray(item.img, 0, item.img.Length), 35));
+            else view.FindViewById<Android.Widget.ImageView>(Resource.Id.customLibraryGrid1_packImage).SetImageBitmap(null);
 
             return view;
         }

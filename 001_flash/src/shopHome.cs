@@ -133,6 +133,7 @@ namespace flash
 
         private void Wb_checkForUpdateCompleted(object sender, checkForUpdateCompletedEventArgs e)
         {
+            if (IsFinishing) return;
             if (e.Error == null)
             {
                 // A forced update offers only "update" or "close store"; the dialog cannot be
@@ -226,6 +227,7 @@ namespace flash
         /// </summary>
         private async void Wb_getBasketsCompleted(object sender, getBasketsCompletedEventArgs e)
         {
+            if (IsFinishing) return;
             if (e.Error == null)
             {
                 var temp = e.Result;
@@ -333,7 +335,9 @@ namespace flash
             if (aa != null)
             {
                 StartActivity(aa);
+                OverridePendingTransition(Resource.Animation.enterAnimation, Resource.Animation.exitAnimation);
             }
+            aa = null;
         }
         private void NavigationView_NavigationItemSelected(object sender, NavigationView.NavigationItemSelectedEventArgs e)
         {

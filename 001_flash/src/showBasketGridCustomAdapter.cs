@@ -60,6 +60,8 @@ namespace flash
 			}
 
 			view.FindViewById<TextView> (Resource.Id.gridSubject).Text = item.Title;
+			// The pack the cell shows now, so a late icon download for an earlier pack is not drawn.
+			view.Tag = item.id;
             // A price of zero shows the free label instead of an amount in tomans.
             if(item.price == 0)
             {
@@ -112,11 +114,13 @@ namespace flash
                 wC.UploadValuesAsync( new Uri(yadservice.WebService.BaseUrl + "/service/getpackpic/"), form);
                 wC.UploadValuesCompleted += (sender3, e3) =>
                 {
-                    // Only a successful, non-empty reply is drawn and cached.
+                    // Only a successful, non-empty reply is drawn, while the cell still shows this
+                    // pack, and cached.
                     if (e3.Error == null && !e3.Cancelled && e3.Result != null && e3.Result.Length != 0)
                     {
 
-                        view.FindViewById<ImageView>(Resource.Id.gridItemImage).SetImageBitmap(utility.getRoundedCornerBitmap(BitmapFactory.DecodeByteArray(e3.Result, 0, e3.Result.Length),35));
+                        if ((int)view.Tag == item.id)
+                            view.FindViewById<ImageView>(Resource.Id.gridItemImage).SetImageBitmap(utility.getRoundedCornerBitmap(BitmapFactory.DecodeByteArray(e3.Result, 0, e3.Result.Length),35));
                         mycache = new cache();
                         mycache.photo = e3.Result;
                         mycache.dateOfCache = DateTime.Now;

@@ -35,6 +35,7 @@ namespace Android.App
         internal View content;
         internal bool finished;
         public Activity() : base(null) { }
+        public bool IsFinishing => finished;
         public Intent Intent { get; set; }
         public string Title { get; set; }
         public LayoutInflater LayoutInflater => LayoutInflater.From(this);

@@ -328,7 +328,7 @@ namespace Android.Host
         }
 
         /// <summary>Runs one launcher action (tap ID, type ID TEXT, item ID N, longpress ID N, pick ID N, check ID, nav ITEMID,
-        /// button positive|negative|neutral, back, up, search ID TEXT, open URI, start ACTIVITY [key=value...], alarm N,
+        /// button positive|negative|neutral, back, up, drawer, search ID TEXT, open URI, start ACTIVITY [key=value...], alarm N,
         /// notification N, boot, wait [SECONDS], offline, online) and returns the screen print.</summary>
         public static string Do(string line)
         {
@@ -347,6 +347,7 @@ namespace Android.Host
                 case "button": PressButton(a(1)); break;
                 case "back": Back(); break;
                 case "up": Up(); break;
+                case "drawer": Drawer(); break;
                 case "search": Search(a(1), w.Length > 2 ? w[2] : ""); break;
                 case "open": Open(a(1)); break;
                 case "start": StartActivity(a(1), w.Length > 2 ? w[2].Split(' ') : new string[0]); break;
@@ -402,6 +403,13 @@ namespace Android.Host
             var d = Dialogs().LastOrDefault();
             if (d != null) { if (d.cancelable) d.Cancel(); }
             else Top?.OnBackPressed();
+        });
+        /// <summary>Opens the drawer and closes it again without a choice, as a swipe out and back does.</summary>
+        public static void Drawer() => Act(() =>
+        {
+            var d = All(Top?.content).OfType<DrawerLayout>().FirstOrDefault() ?? throw new InvalidOperationException("no drawer on this screen");
+            d.open = true;
+            d.CloseDrawers();
         });
         public static void Up() => Act(() => Top?.OnOptionsItemSelected(new MenuItem { ItemId = Android.Resource.Id.Home, title = "up" }));
         /// <summary>An incoming link (as from a browser): goes to the activity whose IntentFilter scheme fits, else is shown as opened.</summary>

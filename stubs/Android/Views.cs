@@ -30,6 +30,7 @@ namespace Android.Views
         public bool HorizontalScrollBarEnabled { get; set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public ViewGroup Parent { get; internal set; }
+        public Java.Lang.Object Tag { get; set; }
         internal int background;
         public event EventHandler Click;
         internal bool HasClick => Click != null;

@@ -72,9 +72,18 @@ namespace flash.Tests
             Do("type send_sms_cell_number 09127000002");
             var s = Do("tap send_sms_btn");
             Assert.Contains("confirm_sms_cell_number", s);
-            Do("type confirm_sms_cell_number 12345");
-            Assert.Contains("کد تایید 6 رقمی", Do("tap confirm_cell_next_btn"));
-            Do("button positive");
+            Assert.NotNull(server.SmsCode("+989127000002"));
+            foreach (var code in new[] { "12345", "12a456" })
+            {
+                Do("type confirm_sms_cell_number " + code);
+                Assert.Contains("کد تایید 6 رقمی", Do("tap confirm_cell_next_btn"));
+                Do("button positive");
+            }
+            Do("offline");
+            Do("tap resend_sms_btn");
+            Assert.DoesNotContain("(disabled)", Do("button positive"));
+            Do("online");
+            Do("tap resend_sms_btn");
             Do("type confirm_sms_cell_number " + server.SmsCode("09127000002"));
             Assert.Contains("register_Name", Do("tap confirm_cell_next_btn"));
             Assert.Contains("نام خود را به درستی وارد کنید", Do("tap end_registring_btn"));
@@ -154,6 +163,31 @@ namespace flash.Tests
             {
                 Do("start MainActivity");
                 Assert.Contains("== " + item.Value, Do("nav " + item.Key));
+            }
+        }
+
+        [Fact]
+        public void J3_closing_the_drawer_without_a_choice_stays_on_each_screen()
+        {
+            Register("09127000012");
+            var pack = AddPack("لغات", 3);
+            new StudyMaker().makeStudy(pack.Id, new studySettings { newCard = 5, reviewCard = 5, learningType = learningModel.superWelvivik }, "مطالعه", false);
+            var screens = new[]
+            {
+                ("", "MainActivity", "nav_menu_help"), ("nav nav_menu_account", "AccountInfo", "guide"),
+                ("nav nav_menu_study", "StudyList", "help"), ("nav nav_menu_bank", "library", "how_to_work_app"),
+                ("nav nav_menu_shop", "shopHome", "navigationMenu_help"), ("nav nav_menu_help", "Raahnamaa", "nav_menu_support"),
+                ("nav nav_menu_support", "ContactUs", "nav_menu_help"), ("tap shophome_cat", "shop", "nav_6"),
+                ("tap shophome_search", "search", "nav_help"), ("tap shophome_myyaad", "myYaadPacks", "nav_help")
+            };
+            foreach (var (open, screen, other) in screens)
+            {
+                Do("start MainActivity");
+                if (open.StartsWith("tap")) Do("nav nav_menu_shop");
+                Do(open);
+                Do("nav " + other);
+                Assert.StartsWith("== " + screen, Do("back"));
+                Assert.StartsWith("== " + screen, Do("drawer"));
             }
         }
 

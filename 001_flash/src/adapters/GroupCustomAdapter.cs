@@ -41,8 +41,8 @@ namespace flash.adapters
         {
             flash.yadservice.group item = items[position];
             View view = convertView;
-            // Recycled rows are reused; since the thumbnail is set only when present, a reused row
-            // may keep the previous group's image.
+            // Recycled rows are reused, so a group without a thumbnail clears the previous group's
+            // image.
             if (view == null) // no view to re-use, create new
                 view = context.LayoutInflater.Inflate(Resource.Layout.setRowLayout, null);
             view.FindViewById<TextView>(Resource.Id.setRowlayout_title).Text = item.title;
@@ -51,6 +51,8 @@ namespace flash.adapters
                 // The thumbnail is decoded from raw bytes on every bind, with no caching.
                 view.FindViewById<ImageView>(Resource.Id.setrowLayout_thumb).SetImageBitmap(BitmapFactory.DecodeByteArray(item.thumb, 0, item.thumb.Length));
             }
+            else
+                view.FindViewById<ImageView>(Resource.Id.setrowLayout_thumb).SetImageBitmap(null);
             return view;
         }
 
