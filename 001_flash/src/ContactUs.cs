@@ -91,10 +91,11 @@ namespace flash
         void Email_Click(object sender, EventArgs e)
         {
             // ActionSendto with a mailto URI offers only apps that handle mail addresses.
-            // StartActivity throws if no installed app can take it.
+            // StartActivity throws if no installed app can take it, so the user is told instead.
             var uri = Android.Net.Uri.Parse("mailto:support@cardstudy.example");
             var intent = new Intent(Intent.ActionSendto, uri);
-            StartActivity(intent);
+            try { StartActivity(intent); }
+            catch (ActivityNotFoundException) { Toast.MakeText(this, "برنامه‌ای برای ارسال ایمیل روی گوشی نیست", ToastLength.Short).Show(); }
         }
         void Telegram_Click(object sender, EventArgs e)
         {

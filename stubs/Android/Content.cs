@@ -30,6 +30,7 @@ namespace Android.Content
     }
 
     public class ContentResolver : Java.Lang.Object { }
+    public class ActivityNotFoundException : Exception { }
     public enum ActivityFlags { ClearTop = 0x4000000, NewTask = 0x10000000, ReorderToFront = 0x20000, SingleTop = 0x20000000, ClearTask = 0x8000, NoHistory = 0x40000000 }
     public enum IntentFilterPriority { LowPriority = -1000, HighPriority = 1000 }
 

@@ -219,7 +219,8 @@ namespace flash.Model.Crud
 
                     return x;
                 }
-                catch { return null; }
+                // Every caller enumerates the list, so a read error goes up with its cause, not as null.
+                catch { throw; }
             }
 
         }
