@@ -39,7 +39,7 @@ namespace flash
 
 
 
-        Intent aa;
+        Intent toNavigators;
         NavigationView navigationView;
         DrawerLayout drawerLayout;
 
@@ -480,44 +480,44 @@ namespace flash
 
         private void DrawerLayout_DrawerClosed(object sender, DrawerLayout.DrawerClosedEventArgs e)
         {
-            if (aa != null)
+            if (toNavigators != null)
             {
-                this.StartActivity(aa);
+                this.StartActivity(toNavigators);
                 this.OverridePendingTransition(Resource.Animation.anim2, Resource.Animation.anim1);
             }
-            aa = null;
+            toNavigators = null;
 
 
         }
 
         private void NavigationView_NavigationItemSelected(object sender, NavigationView.NavigationItemSelectedEventArgs e)
         {
-            aa = null;
+            toNavigators = null;
 
             switch (e.MenuItem.ItemId)
             {
                 case Resource.Id.main:
-                    aa = new Intent(this, typeof(MainActivity));
+                    toNavigators = new Intent(this, typeof(MainActivity));
                     OverridePendingTransition(Resource.Animation.anim2, Resource.Animation.anim1);
                     break;
                 case Resource.Id.myCourse:
-                    aa = new Intent(this, typeof(StudyList));
+                    toNavigators = new Intent(this, typeof(StudyList));
                     OverridePendingTransition(Resource.Animation.anim2, Resource.Animation.anim1);
                     break;
                 case Resource.Id.library:
-                    aa = new Intent(this, typeof(library));
+                    toNavigators = new Intent(this, typeof(library));
                     OverridePendingTransition(Resource.Animation.anim2, Resource.Animation.anim1);
                     break;
                 case Resource.Id.shop:
-                    aa = new Intent(this, typeof(shopHome));
+                    toNavigators = new Intent(this, typeof(shopHome));
                     OverridePendingTransition(Resource.Animation.anim2, Resource.Animation.anim1);
                     break;
                 case Resource.Id.guide:
-                    aa = new Intent(this, typeof(Raahnamaa));
+                    toNavigators = new Intent(this, typeof(Raahnamaa));
                     OverridePendingTransition(Resource.Animation.anim2, Resource.Animation.anim1);
                     break;
                 case Resource.Id.callUs:
-                    aa = new Intent(this, typeof(ContactUs));
+                    toNavigators = new Intent(this, typeof(ContactUs));
                     OverridePendingTransition(Resource.Animation.anim2, Resource.Animation.anim1);
                     break;
 

@@ -28,7 +28,7 @@ namespace flash
 	{
 		List<flash.Model.Table.Study> studies = new List<flash.Model.Table.Study>();
 
-		Intent aa;
+		Intent toNavigators;
 		NavigationView navigationView;
 		Dialog optionsModal;
 		ListView optionsList;
@@ -270,48 +270,48 @@ namespace flash
 		/// </summary>
 		void DrawerLayout_DrawerClosed(object sender, DrawerLayout.DrawerClosedEventArgs e)
 		{
-			// aa stays null when the selected item has no matching case, so nothing is started.
-			if (aa != null)
+			// toNavigators stays null when the selected item has no matching case, so nothing is started.
+			if (toNavigators != null)
 			{
-				StartActivity(aa);
+				StartActivity(toNavigators);
 				OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
 			}
-			aa = null;
+			toNavigators = null;
 		}
 		void NavigationView_NavigationItemSelected(object sender, NavigationView.NavigationItemSelectedEventArgs e)
 		{
 			// Clearing the pending target first keeps a previous selection from being started
 			// again.
-			aa = null;
+			toNavigators = null;
 			switch (e.MenuItem.ItemId)
 			{
 				case Resource.Id.home:
-					aa = new Intent(this, typeof(MainActivity));
+					toNavigators = new Intent(this, typeof(MainActivity));
 					this.OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
 					break;
 					
 				case Resource.Id.accountInfo:
-					aa = new Intent(this, typeof(AccountInfo));
+					toNavigators = new Intent(this, typeof(AccountInfo));
 					this.OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
 					break;
 					
 				case Resource.Id.library:
-					aa = new Intent(this, typeof(library));
+					toNavigators = new Intent(this, typeof(library));
 					this.OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
 					break;
 					
 				case Resource.Id.shop:
-					aa = new Intent(this, typeof(shopHome));
+					toNavigators = new Intent(this, typeof(shopHome));
 					this.OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
 					break;
 					
 				case Resource.Id.help:
-					aa = new Intent(this, typeof(Raahnamaa));
+					toNavigators = new Intent(this, typeof(Raahnamaa));
 					this.OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
 					break;
 					
 				case Resource.Id.contactus:
-					aa = new Intent(this, typeof(flash.ContactUs));
+					toNavigators = new Intent(this, typeof(flash.ContactUs));
 					this.OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
 					break;
 					

@@ -18,7 +18,7 @@ namespace flash
     [Activity(Label = "انتخاب يادپک")]
     public class choose : AppCompatActivity
     {
-        Intent aa;
+        Intent toNavigators;
         Android.Support.V7.Widget.Toolbar toolbar;
         GridView grid;
         PackCrud pc;

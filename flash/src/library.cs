@@ -28,7 +28,7 @@ namespace flash
         /// Pending navigation target chosen in the drawer. It is started only once the drawer
         /// finishes closing, and null means stay on this screen.
         /// </summary>
-        private Intent aa;
+        private Intent toNavigators;
         private Android.Support.V7.Widget.Toolbar toolbar;
         private NavigationView navigationView;
         private ActionBarDrawerToggle drawerToggle;
@@ -169,11 +169,11 @@ namespace flash
         }
 
         void DrawerLayout_DrawerClosed(object sender, DrawerLayout.DrawerClosedEventArgs e) {
-            if (aa != null) {
-                this.StartActivity(aa);
+            if (toNavigators != null) {
+                this.StartActivity(toNavigators);
                 this.OverridePendingTransition(Resource.Animation.translate_in_from_bottom, Resource.Animation.translate_out_from_bottom);
             }
-            aa = null;
+            toNavigators = null;
         }
 
         private void Grid_ItemClick(object sender, AdapterView.ItemClickEventArgs e) {
@@ -186,33 +186,33 @@ namespace flash
         private void NavigationView_NavigationItemSelected(object sender, NavigationView.NavigationItemSelectedEventArgs e) {
             // Cleared first so choosing the current section or an unlisted item leads to no
             // navigation when the drawer closes.
-            aa = null;
+            toNavigators = null;
             switch (e.MenuItem.ItemId) {
                 case (Resource.Id.back_to_home):
-                    aa = new Intent(this, typeof(MainActivity));
+                    toNavigators = new Intent(this, typeof(MainActivity));
                     this.OverridePendingTransition(Resource.Animation.translate_in_from_bottom, Resource.Animation.translate_out_from_bottom);
                     break;
                 case (Resource.Id.account_page):
-                    aa = new Intent(this, typeof(AccountInfo));
+                    toNavigators = new Intent(this, typeof(AccountInfo));
                     this.OverridePendingTransition(Resource.Animation.translate_in_from_bottom, Resource.Animation.translate_out_from_bottom);
                     break;
                 case (Resource.Id.studiedCardsLink):
-                    aa = new Intent(this, typeof(StudyList));
+                    toNavigators = new Intent(this, typeof(StudyList));
                     this.OverridePendingTransition(Resource.Animation.translate_in_from_bottom, Resource.Animation.translate_out_from_bottom);
                     break;
                 case (Resource.Id.library):
                     //do Nothing
                     break;
                 case (Resource.Id.shop):
-                    aa = new Intent(this, typeof(shopHome));
+                    toNavigators = new Intent(this, typeof(shopHome));
                     this.OverridePendingTransition(Resource.Animation.translate_in_from_bottom, Resource.Animation.translate_out_from_bottom);
                     break;
                 case (Resource.Id.how_to_work_app):
-                    aa = new Intent(this, typeof(Raahnamaa));
+                    toNavigators = new Intent(this, typeof(Raahnamaa));
                     this.OverridePendingTransition(Resource.Animation.translate_in_from_bottom, Resource.Animation.translate_out_from_bottom);
                     break;
                 case (Resource.Id.contact_us):
-                    aa = new Intent(this, typeof(ContactUs));
+                    toNavigators = new Intent(this, typeof(ContactUs));
                     this.OverridePendingTransition(Resource.Animation.translate_in_from_bottom, Resource.Animation.translate_out_from_bottom);
                     break;
             }

@@ -36,7 +36,7 @@ namespace flash
     [Activity(Label = "فروشگاه", ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize | Android.Content.PM.ConfigChanges.KeyboardHidden)]
     public class myYaadPacks : AppCompatActivity
     {
-        Intent aa;
+        Intent toNavigators;
         DrawerLayout drawerLayout;
         NavigationView navigationView;
         Android.Support.V7.Widget.Toolbar toolbar;
@@ -209,45 +209,45 @@ namespace flash
         {
             // Opening the target only after the drawer closes keeps the slide animation from being
             // cut short.
-            if (aa != null)
+            if (toNavigators != null)
             {
-                StartActivity(aa);
+                StartActivity(toNavigators);
                 OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
             }
-            aa = null;
+            toNavigators = null;
         }
         private void NavigationView_NavigationItemSelected(object sender, NavigationView.NavigationItemSelectedEventArgs e)
         {
             // Cleared so that closing the drawer without choosing an item does not repeat an old
             // choice.
-            aa = null;
+            toNavigators = null;
             switch (e.MenuItem.ItemId)
             {
                 case Resource.Id.nav_home:
-                    aa = new Intent(this, typeof(MainActivity));
+                    toNavigators = new Intent(this, typeof(MainActivity));
                     OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
                     break;
                 case Resource.Id.nav_userinfo:
-                    aa = new Intent(this, typeof(AccountInfo));
+                    toNavigators = new Intent(this, typeof(AccountInfo));
                     OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
                     break;
                 case Resource.Id.nav_studylist:
 
-                    aa = new Intent(this, typeof(StudyList));
+                    toNavigators = new Intent(this, typeof(StudyList));
                     OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
 
                     break;
                 case Resource.Id.nav_library:
 
-                    aa = new Intent(this, typeof(library));
+                    toNavigators = new Intent(this, typeof(library));
                     OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
                     break;
                 case Resource.Id.nav_help:
-                    aa = new Intent(this, typeof(Raahnamaa));
+                    toNavigators = new Intent(this, typeof(Raahnamaa));
                     OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
                     break;
                 case Resource.Id.nav_about:
-                    aa = new Intent(this, typeof(ContactUs));
+                    toNavigators = new Intent(this, typeof(ContactUs));
                     OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
                     break;
             }

@@ -42,7 +42,7 @@ namespace flash
         Android.Support.V7.Widget.Toolbar toolbar;
         NavigationView navigationView;
         ActionBarDrawerToggle drawerToggle;
-        Intent aa, goToOtherPlace;
+        Intent toNavigators, goToOtherPlace;
         Android.Graphics.Point point = new Android.Graphics.Point();
         Android.App.AlertDialog.Builder alert;
         LinearLayout homeBTN, catBTN, myYaadPackBTN;
@@ -274,47 +274,47 @@ namespace flash
         }
         private void DrawerLayout_DrawerClosed(object sender, DrawerClosedEventArgs e)
         {
-            // aa stays null when the chosen item matches no case, for example the shop entry this
+            // toNavigators stays null when the chosen item matches no case, for example the shop entry this
             // screen already shows, so closing the drawer then navigates nowhere.
-            if (aa != null)
+            if (toNavigators != null)
             {
-                StartActivity(aa);
+                StartActivity(toNavigators);
                 OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
             }
-            aa = null;
+            toNavigators = null;
         }
         private void NavigationView_NavigationItemSelected(object sender, NavigationView.NavigationItemSelectedEventArgs e)
         {
             // Reset the choice so that a drawer closed without a selection does not replay the
             // previous one.
-            aa = null;
+            toNavigators = null;
             switch (e.MenuItem.ItemId)
             {
                 case Resource.Id.nav_home:
-                    aa = new Intent(this, typeof(MainActivity));
+                    toNavigators = new Intent(this, typeof(MainActivity));
                     OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
                     break;
                 case Resource.Id.nav_userinfo:
-                    aa = new Intent(this, typeof(AccountInfo));
+                    toNavigators = new Intent(this, typeof(AccountInfo));
                     OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
                     break;
                 case Resource.Id.nav_studylist:
 
-                    aa = new Intent(this, typeof(StudyList));
+                    toNavigators = new Intent(this, typeof(StudyList));
                     OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
 
                     break;
                 case Resource.Id.nav_library:
 
-                    aa = new Intent(this, typeof(library));
+                    toNavigators = new Intent(this, typeof(library));
                     OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
                     break;
                 case Resource.Id.nav_help:
-                    aa = new Intent(this, typeof(Raahnamaa));
+                    toNavigators = new Intent(this, typeof(Raahnamaa));
                     OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
                     break;
                 case Resource.Id.nav_about:
-                    aa = new Intent(this, typeof(ContactUs));
+                    toNavigators = new Intent(this, typeof(ContactUs));
                     OverridePendingTransition(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
                     break;
             }

@@ -33,7 +33,7 @@ namespace flash
         private ProgressBar progbar;
         private int id;
         private ActionBarDrawerToggle drawerToggle;
-        private Intent aa;
+        private Intent toNavigators;
         private AlertDialog.Builder alert;
 
         private group[] thisGroups;
@@ -207,13 +207,13 @@ namespace flash
         /// </summary>
         private void DrawerLayout_DrawerClosed(object sender, DrawerLayout.DrawerClosedEventArgs e)
         {
-            // aa stays null when the selected item has no case, so nothing starts.
-            if (aa != null)
+            // toNavigators stays null when the selected item has no case, so nothing starts.
+            if (toNavigators != null)
             {
-                StartActivity(aa);
+                StartActivity(toNavigators);
                 OverridePendingTransition(Resource.Animation.r2l_enter, Resource.Animation.r2l_exit);
             }
-            aa = null;
+            toNavigators = null;
         }
 
         private void Wb_getGroupsByParrentIdCompleted(object sender, getGroupsByParrentIdCompletedEventArgs e)
@@ -239,16 +239,16 @@ namespace flash
         private void NavigationView_NavigationItemSelected(object sender, NavigationView.NavigationItemSelectedEventArgs e)
         {
             // Reset first so a previous selection is not started again after the drawer closes.
-            aa = null;
+            toNavigators = null;
             switch (e.MenuItem.ItemId)
             {
-                case Resource.Id.nav_1: aa = new Intent(this, typeof(MainActivity)); OverridePendingTransition(Resource.Animation.r2l_enter, Resource.Animation.r2l_exit); break;
-                case Resource.Id.nav_2: aa = new Intent(this, typeof(AccountInfo)); OverridePendingTransition(Resource.Animation.r2l_enter, Resource.Animation.r2l_exit); break;
-                case Resource.Id.nav_3: aa = new Intent(this, typeof(StudyList)); OverridePendingTransition(Resource.Animation.r2l_enter, Resource.Animation.r2l_exit); break;
-                case Resource.Id.nav_4: aa = new Intent(this, typeof(library)); OverridePendingTransition(Resource.Animation.r2l_enter, Resource.Animation.r2l_exit); break;
+                case Resource.Id.nav_1: toNavigators = new Intent(this, typeof(MainActivity)); OverridePendingTransition(Resource.Animation.r2l_enter, Resource.Animation.r2l_exit); break;
+                case Resource.Id.nav_2: toNavigators = new Intent(this, typeof(AccountInfo)); OverridePendingTransition(Resource.Animation.r2l_enter, Resource.Animation.r2l_exit); break;
+                case Resource.Id.nav_3: toNavigators = new Intent(this, typeof(StudyList)); OverridePendingTransition(Resource.Animation.r2l_enter, Resource.Animation.r2l_exit); break;
+                case Resource.Id.nav_4: toNavigators = new Intent(this, typeof(library)); OverridePendingTransition(Resource.Animation.r2l_enter, Resource.Animation.r2l_exit); break;
 
-                case Resource.Id.nav_6: aa = new Intent(this, typeof(Raahnamaa)); OverridePendingTransition(Resource.Animation.r2l_enter, Resource.Animation.r2l_exit); break;
-                case Resource.Id.nav_7: aa = new Intent(this, typeof(ContactUs)); OverridePendingTransition(Resource.Animation.r2l_enter, Resource.Animation.r2l_exit); break;
+                case Resource.Id.nav_6: toNavigators = new Intent(this, typeof(Raahnamaa)); OverridePendingTransition(Resource.Animation.r2l_enter, Resource.Animation.r2l_exit); break;
+                case Resource.Id.nav_7: toNavigators = new Intent(this, typeof(ContactUs)); OverridePendingTransition(Resource.Animation.r2l_enter, Resource.Animation.r2l_exit); break;
 
             }
             this.drawerLayout.CloseDrawers();

@@ -51,7 +51,7 @@ namespace flash
         Toolbar toolbar;
         NavigationView navigationView;
         ActionBarDrawerToggle drawerToggle;
-        Intent aa;
+        Intent toNavigators;
         Point point = new Point();
         Intent goToOtherPlace;
         AlertDialog.Builder noNetwork;
@@ -332,42 +332,42 @@ namespace flash
         /// </summary>
         private void DrawerLayout_DrawerClosed(object sender, DrawerLayout.DrawerClosedEventArgs e)
         {
-            if (aa != null)
+            if (toNavigators != null)
             {
-                StartActivity(aa);
+                StartActivity(toNavigators);
                 OverridePendingTransition(Resource.Animation.enterAnimation, Resource.Animation.exitAnimation);
             }
-            aa = null;
+            toNavigators = null;
         }
         private void NavigationView_NavigationItemSelected(object sender, NavigationView.NavigationItemSelectedEventArgs e)
         {
             // Cleared first so a menu item not listed below, such as the store itself, just closes
             // the drawer.
-            aa = null;
+            toNavigators = null;
             switch (e.MenuItem.ItemId)
             {
                 case Resource.Id.navigationMenu_main:
-                    aa = new Intent(this, typeof(MainActivity));
+                    toNavigators = new Intent(this, typeof(MainActivity));
                     this.OverridePendingTransition(Resource.Animation.enterAnimation, Resource.Animation.exitAnimation);
                     break;
                 case Resource.Id.navigationMenu_account:
-                    aa = new Intent(this, typeof(AccountInfo));
+                    toNavigators = new Intent(this, typeof(AccountInfo));
                     this.OverridePendingTransition(Resource.Animation.enterAnimation, Resource.Animation.exitAnimation);
                     break;
                 case Resource.Id.navigationMenu_myStudyList:
-                    aa = new Intent(this, typeof(StudyList));
+                    toNavigators = new Intent(this, typeof(StudyList));
                     this.OverridePendingTransition(Resource.Animation.enterAnimation, Resource.Animation.exitAnimation);
                     break;
                 case Resource.Id.navigationMenu_shortHelp:
-                    aa = new Intent(this, typeof(library));
+                    toNavigators = new Intent(this, typeof(library));
                     this.OverridePendingTransition(Resource.Animation.enterAnimation, Resource.Animation.exitAnimation);
                     break;
                 case Resource.Id.navigationMenu_help:
-                    aa = new Intent(this, typeof(Raahnamaa));
+                    toNavigators = new Intent(this, typeof(Raahnamaa));
                     this.OverridePendingTransition(Resource.Animation.enterAnimation, Resource.Animation.exitAnimation);
                     break;
                 case Resource.Id.navigationMenu_help2:
-                    aa = new Intent(this, typeof(ContactUs));
+                    toNavigators = new Intent(this, typeof(ContactUs));
                     this.OverridePendingTransition(Resource.Animation.enterAnimation, Resource.Animation.exitAnimation);
                     break;
             }
