@@ -297,7 +297,7 @@ namespace flash
                         // server order and the page grows while later rows still load.
                         thisrec.SetAdapter(new flash.adapters.recycleShopHomeAdapter
                           (this,
-                            (await ayncWebService.getPacksByBasketIdAsync(wb, utility.requestToken, item.id)).ToList()
+                            (await asyncWebService.getPacksByBasketIdAsync(wb, utility.requestToken, item.id)).ToList()
                             )
                         );
                         // The spinner is hidden only once a pack row is ready; a list made only of

@@ -75,7 +75,7 @@ namespace flash
             basketId = Intent.GetIntExtra(utility.IntentExtrasKeys.basketId, 0);
             grid = FindViewById<GridView>(Resource.Id.showBasketPacks_GridViewPack);
             // The spinner stays and the grid is left empty until this call returns.
-            packs = (await ayncWebService.getPacksByBasketIdAsync(ws, utility.requestToken, basketId)).ToList();
+            packs = (await asyncWebService.getPacksByBasketIdAsync(ws, utility.requestToken, basketId)).ToList();
             FindViewById<ProgressBar>(Resource.Id.progbar).Visibility = ViewStates.Gone;
             grid.Adapter = new showBasketGridCustomAdapter(this, packs);
             // Click handling is attached after the adapter is set, so positions always point into

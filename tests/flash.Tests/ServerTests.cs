@@ -12,7 +12,7 @@ namespace flash.Tests
         [Fact]
         public async Task getPacksByBasketIdAsync_returns_the_baskets_packs()
         {
-            var packs = await ayncWebService.getPacksByBasketIdAsync(new WebService(), "REQUEST_TOKEN", 2);
+            var packs = await asyncWebService.getPacksByBasketIdAsync(new WebService(), "REQUEST_TOKEN", 2);
 
             Assert.Equal(new[] { 1, 2, 5 }, packs.Select(p => p.id));
             Assert.Equal(new[] { "واژه های ضروری", "لغات تافل", "فرمول های شیمی" }, packs.Select(p => p.Title));

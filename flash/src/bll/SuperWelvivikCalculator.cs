@@ -38,7 +38,7 @@ namespace flash.bll
                         // From here the intervals are derived from easyDays: with easyDays=2 and
                         // EF=2.36, hard=3, good=ceil(4.72)=5, easy=ceil(6.136)=7.
                         model.hardDays = model.easyDays + 1;
-                        model.goodDays = (int)Math.Ceiling((Double)(model.EF * model.easyDays));
+                        model.goodDays = (int)Math.Ceiling(model.EF * model.easyDays);
                         model.goodDaysStatus = timestatus.XDays;
                         model.easyDays = (int)Math.Ceiling(model.EF * model.easyDays * 1.3);
                         model.againDays = timestatus.TenMinutes;
@@ -78,7 +78,7 @@ namespace flash.bll
 
                         // Good from learning scales MI, which this method never sets; hard is
                         // MI+1.
-                        model.goodDays = (int)Math.Ceiling((Double)(model.EF * model.MI));
+                        model.goodDays = (int)Math.Ceiling(model.EF * model.MI);
                         model.hardDays = model.MI + 1;
                         model.easyDays = (int)Math.Ceiling(model.EF * model.MI * 1.3);
                         model.againDays = timestatus.TenMinutes;

@@ -42,9 +42,7 @@ namespace flash.bll
 
         public void insertPackToDB(Stream inputStream, byte[] pic,string title,string description,int packId)
         {           
-            sharedLib.Pack _pack = new sharedLib.Pack();
-
-            _pack = (sharedLib.Pack)bin.Deserialize(inputStream);//pack info kole backup
+            sharedLib.Pack _pack = (sharedLib.Pack)bin.Deserialize(inputStream);//pack info kole backup
 
             //save pack
             Model.Table.Pack _pk = new Model.Table.Pack();

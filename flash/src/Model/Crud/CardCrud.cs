@@ -102,9 +102,9 @@ namespace flash.Model.Crud
         /// </summary>
         public List<Card> getCardsByTag(List<Tags> tgs)
         {
-            var qq = db.Table<Card>();
-            var w = db.Table<Tag_Card>();
-            return qq.Join(w,
+            var cards = db.Table<Card>();
+            var tagCards = db.Table<Tag_Card>();
+            return cards.Join(tagCards,
                                 c => c.Id,
                                 tc => tc.Card_Id,
                                 (card, tagCard) => new { card, tagCard })
@@ -317,8 +317,7 @@ namespace flash.Model.Crud
 
         public List<Card> getCardsOfThisPack(int packId)
         {
-            var qq = db.Table<Card>();
-            return qq.Where(p=>p.Pack_Id == packId).ToList();
+            return db.Table<Card>().Where(p=>p.Pack_Id == packId).ToList();
         }
 
         public int GetLastIdentity()

@@ -17,25 +17,25 @@ namespace flash.Model.Crud
         public PackCrud()
         {
 			// Both connections open the same file in the app's personal folder.
-			var dpPath = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "database.db3");
-            db = new SQLiteConnection(dpPath, true);
-            dbAsync = new SQLiteAsyncConnection(dpPath, true);
+			var dbPath = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "database.db3");
+            db = new SQLiteConnection(dbPath, true);
+            dbAsync = new SQLiteAsyncConnection(dbPath, true);
         }
 
         public List<Tags> getAllTags(int pkgid)
         {
-            List<Tags> l = new List<Tags>();
-            var ele = db.Table<Card>().Where(p => p.Pack_Id == pkgid);
-            foreach (var item in ele)
+            List<Tags> tags = new List<Tags>();
+            var cards = db.Table<Card>().Where(p => p.Pack_Id == pkgid);
+            foreach (var item in cards)
             {
-                var t = db.Table<Tag_Card>().Where(p => p.Card_Id == item.Id);
-                foreach (var item2 in t)
+                var tagCards = db.Table<Tag_Card>().Where(p => p.Card_Id == item.Id);
+                foreach (var item2 in tagCards)
                 {
                     // The list is searched once per tag link, so each tag is added once no matter
                     // how many cards carry it.
-                    if (l.Where(p => p.Id == item2.Tag_Id).FirstOrDefault() == null)
+                    if (tags.Where(p => p.Id == item2.Tag_Id).FirstOrDefault() == null)
                     {
-                        l.Add(db.Find<Tags>(item2.Tag_Id));
+                        tags.Add(db.Find<Tags>(item2.Tag_Id));
                     }
 
                 }
@@ -44,7 +44,7 @@ namespace flash.Model.Crud
 
             }
 
-            return l;
+            return tags;
         }
 
         public int packCount()
@@ -60,28 +60,28 @@ namespace flash.Model.Crud
         /// </summary>
         public List<flash.Model.ViewModel.TagAndCardCount> getTagsAndCardCount(int pkgid)
         {
-            List<flash.Model.ViewModel.TagAndCardCount> l = new List<flash.Model.ViewModel.TagAndCardCount>();
-            var ele = db.Table<Card>().Where(p => p.Pack_Id == pkgid);
+            List<flash.Model.ViewModel.TagAndCardCount> counts = new List<flash.Model.ViewModel.TagAndCardCount>();
+            var cards = db.Table<Card>().Where(p => p.Pack_Id == pkgid);
 
-            foreach (var item in ele)
+            foreach (var item in cards)
             {
-                var t = db.Table<Tag_Card>().Where(p => p.Card_Id == item.Id);
-                foreach (var item2 in t)
+                var tagCards = db.Table<Tag_Card>().Where(p => p.Card_Id == item.Id);
+                foreach (var item2 in tagCards)
                 {
 
                     // The first time a tag id is seen it gets a new entry with count 1; every
                     // later card with that tag adds one to the count.
-                    if (l.Where(p => p.tag.Id == item2.Tag_Id).FirstOrDefault() != null)
+                    if (counts.Where(p => p.tag.Id == item2.Tag_Id).FirstOrDefault() != null)
                     {
                         //exists
-                        l.Where(p => p.tag.Id == item2.Tag_Id).First().cardCount++;
+                        counts.Where(p => p.tag.Id == item2.Tag_Id).First().cardCount++;
 
 
                     }
                     else
                     {
 
-                        l.Add(new flash.Model.ViewModel.TagAndCardCount { cardCount = 1,tag = db.Find<Tags>(p => p.Id == item2.Tag_Id)});
+                        counts.Add(new flash.Model.ViewModel.TagAndCardCount { cardCount = 1,tag = db.Find<Tags>(p => p.Id == item2.Tag_Id)});
                     }
 
                 }
@@ -89,7 +89,7 @@ namespace flash.Model.Crud
 
             }
 
-            return l;
+            return counts;
         }
 
         public Task<List<Tags>> getAllTagsAsync(int pkgid)
@@ -195,12 +195,7 @@ namespace flash.Model.Crud
                    
 
                     // Get throws when no row has this id, so a missing pack comes back as null.
-                    var pkg = db.Get<Pack>(id);
-
-                  
-
-
-                    return pkg;
+                    return db.Get<Pack>(id);
                 }
                 catch { return null; }
             }
@@ -213,11 +208,7 @@ namespace flash.Model.Crud
                 try
                 {
 
-                    var x = db.Table<Pack>().ToList();
-                    
-
-
-                    return x;
+                    return db.Table<Pack>().ToList();
                 }
                 // Every caller enumerates the list, so a read error goes up with its cause, not as null.
                 catch { throw; }
@@ -272,8 +263,7 @@ namespace flash.Model.Crud
 
                 if (db.Table<Pack>().Any())
                 {
-                    var idx = db.Table<Pack>().OrderByDescending(p => p.Id).First().Id;
-                    return idx;
+                    return db.Table<Pack>().OrderByDescending(p => p.Id).First().Id;
                 }
                 return 0;
             }

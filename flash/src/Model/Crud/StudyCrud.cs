@@ -28,42 +28,36 @@ namespace flash.Model.Crud
 
         public bool Update(Study entity)
         {
-            bool result;
             lock (dbLock)
             {
                 try
                 {
                     // Zero rows updated, such as no matching key, gives false, as does any
                     // exception.
-                    result = Convert.ToBoolean(db.Update(entity));
+                    return Convert.ToBoolean(db.Update(entity));
                 }
                 catch
                 {
-                    result = false;
+                    return false;
                 }
             }
-
-            return result;
         }
 
         public int Add(Study entity)
         {
-            int result;
             lock (dbLock)
             {
                 try
                 {
                     // Returns the inserted row count, not the new id: 1 on success, 0 when the
                     // insert throws.
-                    result = db.Insert(entity);
+                    return db.Insert(entity);
                 }
                 catch
                 {
-                    result = 0;
+                    return 0;
                 }
             }
-
-            return result;
         }
 
         public int studyCount()
@@ -92,8 +86,8 @@ namespace flash.Model.Crud
         public List<Card> getCardsByStudy(Study stud)
         {
             List<Card> result = new List<Card>();
-            List<int> list2 = (from p in db.Table<Study_Card>() where p.Study_Id == stud.Id select p.Card_Id).ToList();
-            foreach (int item in list2)
+            List<int> cardIds = (from p in db.Table<Study_Card>() where p.Study_Id == stud.Id select p.Card_Id).ToList();
+            foreach (int item in cardIds)
             {
 
                 // Yields null for a link whose card row is missing, so the list can hold nulls;
@@ -111,113 +105,95 @@ namespace flash.Model.Crud
 
         public bool Delete(Study entity)
         {
-            bool result;
             lock (dbLock)
             {
                 try
                 {
                     // Deletes by primary key only; zero rows matched gives false. Study_Card rows
                     // pointing at it stay.
-                    result = Convert.ToBoolean(db.Delete<Study>(entity.Id));
+                    return Convert.ToBoolean(db.Delete<Study>(entity.Id));
                 }
                 catch
                 {
-                    result = false;
+                    return false;
                 }
             }
-
-            return result;
         }
 
         public bool Delete(int id)
         {
-            bool result;
             lock (dbLock)
             {
                 try
                 {
-                    result = Convert.ToBoolean(db.Delete<Study>(id));
+                    return Convert.ToBoolean(db.Delete<Study>(id));
                 }
                 catch
                 {
-                    result = false;
+                    return false;
                 }
             }
-
-            return result;
         }
 
         public int GetLastIdentity()
         {
-            int result;
             try
             {
                 // Returns the highest Id (ids 3, 7, 5 give 7), 0 for an empty table and -1 on any
                 // error.
                 if (db.Table<Study>().Any())
                 {
-                    result = db.Table<Study>().OrderByDescending(p => p.Id).First().Id;
+                    return db.Table<Study>().OrderByDescending(p => p.Id).First().Id;
                 }
                 else
                 {
-                    result = 0;
+                    return 0;
                 }
             }
             catch
             {
-                result = -1;
+                return -1;
             }
-
-            return result;
         }
 
         public Study Find(int id)
         {
-            Study result;
             lock (dbLock)
             {
-                result = (from x in db.Table<Study>() where x.Id == id select x).FirstOrDefault();
+                return (from x in db.Table<Study>() where x.Id == id select x).FirstOrDefault();
             }
-
-            return result;
         }
         
         public IQueryable<Study> Select()
         {
-            IQueryable<Study> result;
             lock (dbLock)
             {
                 try
                 {
                     // The query is deferred, so it runs and can throw only when the caller
                     // enumerates it, outside this try.
-                    result = db.Table<Study>().AsQueryable();
+                    return db.Table<Study>().AsQueryable();
                 }
                 catch
                 {
-                    result = null;
+                    return null;
                 }
             }
-
-            return result;
         }
 
         public IQueryable<Study> Where(Expression<Func<Study, bool>> predicate)
         {
-            IQueryable<Study> result;
             lock (dbLock)
             {
                 try
                 {
-                    result = db.Table<Study>().Where(predicate).AsQueryable();
+                    return db.Table<Study>().Where(predicate).AsQueryable();
                 }
                 catch
                 {
-                    result = null;
+                    return null;
                 }
             }
-
-            return result;
         }
 
         public void Dispose()

@@ -15,8 +15,8 @@ public class simpleCrud
 	
 	public simpleCrud()
 	{
-		var aa = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "database.db3");
-		db = new SQLiteConnection(aa, true);
+		var dbPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "database.db3");
+		db = new SQLiteConnection(dbPath, true);
 		
 	}
 	

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 
 namespace flash.bll
 {
-    public static class ayncWebService
+    public static class asyncWebService
     {
         public static Task<pack[]> getPacksByBasketIdAsync(WebService ws,string atoken,int basketId)
         {
