@@ -293,7 +293,7 @@ namespace flash
                                         alert.SetCancelable(false);
                                         
                                         alert.SetMessage(e2.Result);
-                                        alert.SetPositiveButton("باشه", (object as1, DialogClickEventArgs by) =>
+                                        alert.SetPositiveButton("باشه", (object dialogSender, DialogClickEventArgs dialogArgs) =>
                                         {
                                             return;
                                         });
@@ -309,7 +309,7 @@ namespace flash
                                     alert.SetCancelable(false);
                                     
                                     alert.SetMessage("خطا در برقراری ارتباط " + " " + "با سرور" + " . " + "لطفا کمی بعد تلاش کنید");
-                                    alert.SetPositiveButton("باشه", (object cc, DialogClickEventArgs db) =>
+                                    alert.SetPositiveButton("باشه", (object dialogSender, DialogClickEventArgs dialogArgs) =>
                                     {
                                         inputPromotionCode.Cancel();
                                     });
@@ -322,7 +322,7 @@ namespace flash
                             alert = new AlertDialog.Builder(this);
                             alert.SetCancelable(false);
                             alert.SetMessage("خطا در برقراری ارتباط " + " " + "با سرور" + " . " + "لطفا کمی بعد تلاش کنید");
-                            alert.SetPositiveButton("باشه", (object dd, DialogClickEventArgs @do) =>
+                            alert.SetPositiveButton("باشه", (object dialogSender, DialogClickEventArgs dialogArgs) =>
                             {
                                 inputPromotionCode.Cancel();
                             });
@@ -345,7 +345,7 @@ namespace flash
                     alert = new AlertDialog.Builder(this);
                     alert.SetCancelable(false);
                     alert.SetMessage("کد هدیه 10 رقمی را به درستی وارد کنید.");
-                    alert.SetPositiveButton("باشه", (object hh, DialogClickEventArgs id) => { return; });
+                    alert.SetPositiveButton("باشه", (object dialogSender, DialogClickEventArgs dialogArgs) => { return; });
                     alert.Show();
                 }
 

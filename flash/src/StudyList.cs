@@ -94,8 +94,7 @@ namespace flash
 			list.ItemLongClick += List_ItemLongClick;
 			list.ItemClick += (sender, e) =>
 			{
-				flash.Model.Table.Study study = new Model.Table.Study();
-				study = studies[e.Position];
+				flash.Model.Table.Study study = studies[e.Position];
 				if(study.learningType ==learningModel.superWelvivik)
 					{
                         Intent intent = new Intent(this, typeof(CardViewer));
@@ -132,12 +131,12 @@ namespace flash
                             t.SetNeutralButton("از اول", (p, q) => {
                                 flash.Model.Table.Study s = studies[e.Position];
                                 s.currentModel_Index = 0;
-                                List<int> m = flash.bll.utility.convertStringToIntArray(s.todayModels).ToList();
+                                List<int> modelIds = flash.bll.utility.convertStringToIntArray(s.todayModels).ToList();
                                 // Restart keeps only the first totalCards ids and drops everything
                                 // appended after them; with 10 cards and 14 stored ids, ids at
                                 // positions 10 to 13 are removed.
-                                m.RemoveRange(s.totalCards, m.Count-s.totalCards );
-                                s.todayModels = flash.bll.utility.convertIntArrayToString(m.ToArray());
+                                modelIds.RemoveRange(s.totalCards, modelIds.Count-s.totalCards );
+                                s.todayModels = flash.bll.utility.convertIntArrayToString(modelIds.ToArray());
                                 // After a restart all cards count as new again, so the new-card
                                 // allowance equals the card total.
                                 s.todayavailableNew = s.totalCards;

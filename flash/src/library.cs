@@ -73,11 +73,11 @@ namespace flash
             SetSupportActionBar(toolbar);
 
             navigationView = FindViewById<NavigationView>(Resource.Id.navigationView);
-            var hd = navigationView.GetHeaderView(0).FindViewById<TextView>(Resource.Id.headerUsernameID);
+            var headerName = navigationView.GetHeaderView(0).FindViewById<TextView>(Resource.Id.headerUsernameID);
             var prefUsername = PreferenceManager.GetDefaultSharedPreferences(this);
             // If no username has been saved, the fallback greeting word is shown.
             var username = prefUsername.GetString("com.telronia.welvivik.username", "کاربر");
-            hd.Text = (username + " عزیز خوش آمدید");
+            headerName.Text = (username + " عزیز خوش آمدید");
             navigationView.NavigationItemSelected += NavigationView_NavigationItemSelected;
 
             drawerToggle = new ActionBarDrawerToggle(this, drawerLayout, toolbar, Resource.String.open_navigation_drawer, Resource.String.close_navigation_drawer);

@@ -87,9 +87,9 @@ namespace flash
             SetSupportActionBar(toolbar);
             navigationView = FindViewById<NavigationView>(Resource.Id.myyaadpack_drawer);
             var header = navigationView.GetHeaderView(0);
-            var namehaeder = header.FindViewById<TextView>(Resource.Id.header_name);
+            var nameHeader = header.FindViewById<TextView>(Resource.Id.header_name);
             // The default name is shown until a username is stored.
-            namehaeder.Text = PreferenceManager.GetDefaultSharedPreferences(this).GetString("com.telronia.welvivik.username", "کاربر") + " عزیز خوش آمدید";
+            nameHeader.Text = PreferenceManager.GetDefaultSharedPreferences(this).GetString("com.telronia.welvivik.username", "کاربر") + " عزیز خوش آمدید";
             navigationView.NavigationItemSelected += NavigationView_NavigationItemSelected;
             drawerToggle = new ActionBarDrawerToggle(this, drawerLayout, toolbar, Resource.String.OpenMenu, Resource.String.CloseMenu);
             drawerLayout.DrawerClosed += DrawerLayout_DrawerClosed; ;
@@ -182,16 +182,16 @@ namespace flash
                 // Positions index into e.Result, the same array the adapter was built from.
                 adapter.ItemClick += (object sender2, int position) =>
                 {
-                    Intent p1 = new Intent(this, typeof(packdetail));
+                    Intent packDetail = new Intent(this, typeof(packdetail));
                     // These extras are set one by one, while the search screen passes the same
                     // pack through androidUtility.putPackDetailExtras.
-                    p1.PutExtra("packId", e.Result[position].id);
-                    p1.PutExtra("sampleCount", e.Result[position].sampleCount);
-                    p1.PutExtra("packtitle", e.Result[position].Title);
-                    p1.PutExtra("packcorp", e.Result[position].corpName);
-                    p1.PutExtra("packDes", e.Result[position].Description);
-                    p1.PutExtra("packprice", e.Result[position].price);
-                    StartActivity(p1);
+                    packDetail.PutExtra("packId", e.Result[position].id);
+                    packDetail.PutExtra("sampleCount", e.Result[position].sampleCount);
+                    packDetail.PutExtra("packtitle", e.Result[position].Title);
+                    packDetail.PutExtra("packcorp", e.Result[position].corpName);
+                    packDetail.PutExtra("packDes", e.Result[position].Description);
+                    packDetail.PutExtra("packprice", e.Result[position].price);
+                    StartActivity(packDetail);
                 };
             }
             else

@@ -101,9 +101,9 @@ namespace flash
             SetSupportActionBar(toolbar);
             navigationView = FindViewById<NavigationView>(Resource.Id.search_drawer);
             var header = navigationView.GetHeaderView(0);
-            var namehaeder = header.FindViewById<TextView>(Resource.Id.header_name);
+            var nameHeader = header.FindViewById<TextView>(Resource.Id.header_name);
             // Falls back to the default name when no username has been stored yet.
-            namehaeder.Text = PreferenceManager.GetDefaultSharedPreferences(this).GetString("com.telronia.welvivik.username", "کاربر") + " عزیز خوش آمدید";
+            nameHeader.Text = PreferenceManager.GetDefaultSharedPreferences(this).GetString("com.telronia.welvivik.username", "کاربر") + " عزیز خوش آمدید";
             navigationView.NavigationItemSelected += NavigationView_NavigationItemSelected;
             drawerToggle = new ActionBarDrawerToggle(this, drawerLayout, toolbar, Resource.String.OpenMenu, Resource.String.CloseMenu);
             // Navigation is deferred until the drawer has finished closing; see
@@ -190,12 +190,12 @@ namespace flash
                     if (e.Result.Length > 0)
                     {
                         var adapter = new recyclerAdapterForShopItems(this, e.Result.ToList());
-                        adapter.ItemClick += (object sender2, int e2) =>
+                        adapter.ItemClick += (object sender2, int position) =>
                         {
                             Intent goToPackDetail = new Intent(this, typeof(packdetail));
                             // The index from the click is used against e.Result, the same array
                             // that built the adapter, so the positions line up.
-                            StartActivity(androidUtility.putPackDetailExtras(goToPackDetail, e.Result[e2]));
+                            StartActivity(androidUtility.putPackDetailExtras(goToPackDetail, e.Result[position]));
                         };
                         recycle.SetAdapter(adapter);
                     }

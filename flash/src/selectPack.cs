@@ -32,29 +32,29 @@ namespace flash
         {
             base.OnConfigurationChanged(newConfig);
 
-            int smlstWidth = Resources.Configuration.SmallestScreenWidthDp;
+            int smallestWidth = Resources.Configuration.SmallestScreenWidthDp;
             // Read before the layout manager is replaced; afterwards the position would come from
             // the new, unscrolled manager. GridLayoutManager derives from LinearLayoutManager, so
             // the cast holds for every manager this class installs.
             int whichItemVisible = (recycle.GetLayoutManager() as LinearLayoutManager).FindFirstCompletelyVisibleItemPosition();
-            int num = 1;
+            int spanCount = 1;
 
             // Columns: one on narrow portrait, two on portrait wider than 720dp, two on landscape,
             // three on landscape wider than 720dp. For example a 600dp device gets one column
             // upright and two sideways.
-            if (Resources.Configuration.Orientation == Orientation.Portrait && smlstWidth > 720)
+            if (Resources.Configuration.Orientation == Orientation.Portrait && smallestWidth > 720)
             {
-                num = 2;
+                spanCount = 2;
             }
             if (Resources.Configuration.Orientation == Orientation.Landscape)
             {
-                num = 2;
-                if (smlstWidth > 720)
+                spanCount = 2;
+                if (smallestWidth > 720)
                 {
-                    num = 3;
+                    spanCount = 3;
                 }
             }
-            manager = new GridLayoutManager(this, num, GridLayoutManager.Vertical, false);
+            manager = new GridLayoutManager(this, spanCount, GridLayoutManager.Vertical, false);
             recycle.SetLayoutManager(manager);
 
             // Keeps the first fully visible pack on screen after the column count changes; with no
@@ -92,35 +92,35 @@ namespace flash
             {
                 recycle = FindViewById<RecyclerView>(Resource.Id.selectPack_recyclerView1);
 
-                int smlstWidth = Resources.Configuration.SmallestScreenWidthDp;
+                int smallestWidth = Resources.Configuration.SmallestScreenWidthDp;
 
-                int num = 1;
+                int spanCount = 1;
 
-                if (Resources.Configuration.Orientation == Orientation.Portrait && smlstWidth > 720)
+                if (Resources.Configuration.Orientation == Orientation.Portrait && smallestWidth > 720)
                 {
-                    num = 2;
+                    spanCount = 2;
                 }
                 if (Resources.Configuration.Orientation == Orientation.Landscape)
                 {
-                    num = 2;
-                    if (smlstWidth > 720)
+                    spanCount = 2;
+                    if (smallestWidth > 720)
                     {
-                        num = 3;
+                        spanCount = 3;
                     }
                 }
-                manager = new GridLayoutManager(this, num, GridLayoutManager.Vertical, false);
+                manager = new GridLayoutManager(this, spanCount, GridLayoutManager.Vertical, false);
                 recycle.SetLayoutManager(manager);
 
                 /*<><><> WebService reference start <><><>*/
                 ProgressBar progbar = FindViewById<ProgressBar>(Resource.Id.progressBar1);
                 // The store group chosen in the shop screen; 0 when the extra is absent.
                 int groupId = Intent.GetIntExtra("groupId", 0);
-                WebService db = new WebService();
-                db.getPackagesByGroupIdAsync("YOUR_SERVICE_API_KEY", groupId);
+                WebService ws = new WebService();
+                ws.getPackagesByGroupIdAsync("YOUR_SERVICE_API_KEY", groupId);
                 // The handler is attached after the async call is started; this relies on the
                 // completion being raised later through the event loop rather than inside the
                 // call.
-                db.getPackagesByGroupIdCompleted += new getPackagesByGroupIdCompletedEventHandler((sender, e) =>
+                ws.getPackagesByGroupIdCompleted += new getPackagesByGroupIdCompletedEventHandler((sender, e) =>
                 {
                     // A screen already left shows no dialog for a late answer.
                     if (IsFinishing) return;
@@ -131,10 +131,10 @@ namespace flash
                         progbar.Visibility = ViewStates.Gone;
                         adapter.ItemClick += (sender2, pos) =>
                         {
-                            Intent goto3 = new Intent(this, typeof(packdetail));
+                            Intent packDetail = new Intent(this, typeof(packdetail));
                             // e.Result is captured by the click handler, so the clicked position
                             // indexes the same array the adapter was built from.
-                            StartActivity(flash.bll.androidUtility.putPackDetailExtras(goto3, e.Result[pos]));
+                            StartActivity(flash.bll.androidUtility.putPackDetailExtras(packDetail, e.Result[pos]));
                         };
                     }
                     else
@@ -154,23 +154,23 @@ namespace flash
             }
             else
             {
-                int smlstWidth = Resources.Configuration.SmallestScreenWidthDp;
+                int smallestWidth = Resources.Configuration.SmallestScreenWidthDp;
 
-                int num = 1;
+                int spanCount = 1;
 
-                if (Resources.Configuration.Orientation == Orientation.Portrait && smlstWidth > 720)
+                if (Resources.Configuration.Orientation == Orientation.Portrait && smallestWidth > 720)
                 {
-                    num = 2;
+                    spanCount = 2;
                 }
                 if (Resources.Configuration.Orientation == Orientation.Landscape)
                 {
-                    num = 2;
-                    if (smlstWidth > 720)
+                    spanCount = 2;
+                    if (smallestWidth > 720)
                     {
-                        num = 3;
+                        spanCount = 3;
                     }
                 }
-                manager = new GridLayoutManager(this, num, GridLayoutManager.Vertical, false);
+                manager = new GridLayoutManager(this, spanCount, GridLayoutManager.Vertical, false);
                 recycle.SetLayoutManager(manager);
             }
         }

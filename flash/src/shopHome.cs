@@ -140,9 +140,9 @@ namespace flash
                 // dismissed, so the user cannot keep browsing an outdated version.
                 if (e.Result.force)
                 {
-                    AlertDialog.Builder noNetwork = new AlertDialog.Builder(this);
-                    noNetwork.SetMessage(e.Result.message);
-                    noNetwork.SetPositiveButton("بروز رسانی", (object g, DialogClickEventArgs h) =>
+                    AlertDialog.Builder updateDialog = new AlertDialog.Builder(this);
+                    updateDialog.SetMessage(e.Result.message);
+                    updateDialog.SetPositiveButton("بروز رسانی", (object g, DialogClickEventArgs h) =>
                     {
                         Intent intent = new Intent(Intent.ActionView);
                         intent.SetData(Android.Net.Uri.Parse(e.Result.urlToDownload));
@@ -151,28 +151,28 @@ namespace flash
                         canStayInShop = false;
                         StartActivity(intent);
                     });
-                    noNetwork.SetNegativeButton("بستن فروشگاه", (object cc, DialogClickEventArgs h) =>
+                    updateDialog.SetNegativeButton("بستن فروشگاه", (object cc, DialogClickEventArgs h) =>
                     {
                         this.Finish();
                     });
-                    noNetwork.SetCancelable(false);
-                    noNetwork.Show();
+                    updateDialog.SetCancelable(false);
+                    updateDialog.Show();
                 }
                 else if (e.Result.need)
                 {
-                    AlertDialog.Builder noNetwork = new AlertDialog.Builder(this);
-                    noNetwork.SetMessage(e.Result.message);
-                    noNetwork.SetPositiveButton("بروز رسانی", (object g, DialogClickEventArgs h) =>
+                    AlertDialog.Builder updateDialog = new AlertDialog.Builder(this);
+                    updateDialog.SetMessage(e.Result.message);
+                    updateDialog.SetPositiveButton("بروز رسانی", (object g, DialogClickEventArgs h) =>
                     {
                         Intent intent = new Intent(Intent.ActionView);
                         intent.SetData(Android.Net.Uri.Parse(e.Result.urlToDownload));
                         StartActivity(intent);
                     });
-                    noNetwork.SetNegativeButton("خیر", (object dd, DialogClickEventArgs h) =>
+                    updateDialog.SetNegativeButton("خیر", (object dd, DialogClickEventArgs h) =>
                     {
                         return;
                     });
-                    noNetwork.Show();
+                    updateDialog.Show();
                 }
             }
             else
@@ -230,8 +230,7 @@ namespace flash
             if (IsFinishing) return;
             if (e.Error == null)
             {
-                var temp = e.Result;
-                foreach (var item in temp)
+                foreach (var item in e.Result)
                 {
                     if (item.showAsBanner)
                     {
@@ -239,17 +238,17 @@ namespace flash
                         // own; the field only ever holds the most recent one.
                         wc = new WebClient();
                         ImageView banner = new ImageView(this);
-                        var p = new NameValueCollection();
-                        p["requesttoken"] = utility.requestToken;
-                        p["basketId"] = item.id.ToString();
+                        var form = new NameValueCollection();
+                        form["requesttoken"] = utility.requestToken;
+                        form["basketId"] = item.id.ToString();
                         banner.LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent) { BottomMargin = (int)Resources.GetDimension(Resource.Dimension.threeDp) };
                         // The server is told the orientation so it can send a picture shaped for
                         // portrait or landscape.
                         if (Resources.Configuration.Orientation == Android.Content.Res.Orientation.Portrait)
-                            p["land"] = false.ToString();
+                            form["land"] = false.ToString();
                         else
-                            p["land"] = true.ToString();
-                        wc.UploadValuesAsync(new Uri(WebService.BaseUrl + "/service/getbannerpic/"), p);
+                            form["land"] = true.ToString();
+                        wc.UploadValuesAsync(new Uri(WebService.BaseUrl + "/service/getbannerpic/"), form);
                         // The handler is attached after the upload starts; on error the banner
                         // stays empty and keeps its slot in the layout.
                         wc.UploadValuesCompleted += (sender3, e3) =>
@@ -259,7 +258,7 @@ namespace flash
                            Bitmap bmp = BitmapFactory.DecodeByteArray(e3.Result, 0, e3.Result.Length);
                            // Scaled to the screen width minus 50 px with the aspect ratio kept,
                            // e.g. on a 1080 px wide screen a 2060x400 image becomes 1030x200.
-                           banner.SetImageBitmap(Bitmap.CreateScaledBitmap(bmp, (int)point.X - 50, (int)(bmp.Height * (((float)point.X - 50) / bmp.Width)), false));
+                           banner.SetImageBitmap(Bitmap.CreateScaledBitmap(bmp, point.X - 50, (int)(bmp.Height * (((float)point.X - 50) / bmp.Width)), false));
                            // The original bitmap is released once the scaled copy exists, so only
                            // one copy stays in memory.
                            bmp.Recycle();
@@ -269,33 +268,33 @@ namespace flash
                         // button opens.
                         banner.Click += (sender4, e4) =>
                         {
-                            Intent ardf = new Intent(this, typeof(showBasketPacks));
-                            ardf.PutExtra(utility.IntentExtrasKeys.basketTitle, item.name);
-                            ardf.PutExtra(utility.IntentExtrasKeys.basketId, item.id);
-                            StartActivity(ardf);
+                            Intent basketPacks = new Intent(this, typeof(showBasketPacks));
+                            basketPacks.PutExtra(utility.IntentExtrasKeys.basketTitle, item.name);
+                            basketPacks.PutExtra(utility.IntentExtrasKeys.basketId, item.id);
+                            StartActivity(basketPacks);
                         };
                         parentLayout.AddView(banner);
                     }
                     else
                     {
-                        View vieww = LayoutInflater.Inflate(Resource.Layout.shopHomeHeader, null);
-                        vieww.FindViewById<TextView>(Resource.Id.shopHomeHeader_text).Text = item.name;
-                        vieww.FindViewById<Button>(Resource.Id.shopHomeHeader_moreBTN).Click += (sender2, e2) =>
+                        View basketHeader = LayoutInflater.Inflate(Resource.Layout.shopHomeHeader, null);
+                        basketHeader.FindViewById<TextView>(Resource.Id.shopHomeHeader_text).Text = item.name;
+                        basketHeader.FindViewById<Button>(Resource.Id.shopHomeHeader_moreBTN).Click += (sender2, e2) =>
                         {
-                            Intent ardf = new Intent(this, typeof(showBasketPacks));
-                            ardf.PutExtra(utility.IntentExtrasKeys.basketTitle, item.name);
-                            ardf.PutExtra(utility.IntentExtrasKeys.basketId, item.id);
-                            StartActivity(ardf);
+                            Intent basketPacks = new Intent(this, typeof(showBasketPacks));
+                            basketPacks.PutExtra(utility.IntentExtrasKeys.basketTitle, item.name);
+                            basketPacks.PutExtra(utility.IntentExtrasKeys.basketId, item.id);
+                            StartActivity(basketPacks);
                         };
-                        parentLayout.AddView(vieww);
+                        parentLayout.AddView(basketHeader);
 
-                        RecyclerView thisrec = new RecyclerView(this);
-                        thisrec.LayoutParameters = new RecyclerView.LayoutParams(RecyclerView.LayoutParams.MatchParent, (int)Resources.GetDimension(Resource.Dimension.twoForthFiveDp));
-                        thisrec.HorizontalScrollBarEnabled = true;
-                        thisrec.SetLayoutManager(new LinearLayoutManager(this, LinearLayoutManager.Horizontal, false));
+                        RecyclerView packRow = new RecyclerView(this);
+                        packRow.LayoutParameters = new RecyclerView.LayoutParams(RecyclerView.LayoutParams.MatchParent, (int)Resources.GetDimension(Resource.Dimension.twoForthFiveDp));
+                        packRow.HorizontalScrollBarEnabled = true;
+                        packRow.SetLayoutManager(new LinearLayoutManager(this, LinearLayoutManager.Horizontal, false));
                         // Awaiting inside the loop loads baskets one at a time, so rows appear in
                         // server order and the page grows while later rows still load.
-                        thisrec.SetAdapter(new flash.adapters.recycleShopHomeAdapter
+                        packRow.SetAdapter(new flash.adapters.recycleShopHomeAdapter
                           (this,
                             (await asyncWebService.getPacksByBasketIdAsync(wb, utility.requestToken, item.id)).ToList()
                             )
@@ -303,7 +302,7 @@ namespace flash
                         // The spinner is hidden only once a pack row is ready; a list made only of
                         // banners leaves it visible.
                         this.progbar.Visibility = ViewStates.Gone;
-                        parentLayout.AddView(thisrec);
+                        parentLayout.AddView(packRow);
                     }
                 }
             }
