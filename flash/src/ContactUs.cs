@@ -59,10 +59,10 @@ namespace flash
             SetSupportActionBar(toolbar);
 
             navigationView = FindViewById<NavigationView>(Resource.Id.navView);
-            var namee = navigationView.GetHeaderView(0).FindViewById<TextView>(Resource.Id.userFullName);
+            var headerName = navigationView.GetHeaderView(0).FindViewById<TextView>(Resource.Id.userFullName);
             // Shows the stored user name in the header greeting, or a default word when no name
             // has been saved yet.
-            namee.Text = PreferenceManager.GetDefaultSharedPreferences(this).GetString("com.telronia.welvivik.username", "کاربر") + @" عزیز خوش آمدید";
+            headerName.Text = PreferenceManager.GetDefaultSharedPreferences(this).GetString("com.telronia.welvivik.username", "کاربر") + @" عزیز خوش آمدید";
             navigationView.NavigationItemSelected += NavigationView_NavigationItemSelected;
 
             // The toggle ties the toolbar's hamburger button to the drawer. SyncState makes its

@@ -67,10 +67,10 @@ namespace flash
             SetSupportActionBar(toolbar);
 
             navigationView = FindViewById<NavigationView>(Resource.Id.navView);
-            var namee = navigationView.GetHeaderView(0).FindViewById<TextView>(Resource.Id.userFullName);
+            var headerName = navigationView.GetHeaderView(0).FindViewById<TextView>(Resource.Id.userFullName);
             // Shows the stored user name in the header, or a default word when none has been
             // saved.
-            namee.Text = PreferenceManager.GetDefaultSharedPreferences(this).GetString("com.telronia.welvivik.username", "کاربر") + @" عزیز خوش آمدید";
+            headerName.Text = PreferenceManager.GetDefaultSharedPreferences(this).GetString("com.telronia.welvivik.username", "کاربر") + @" عزیز خوش آمدید";
             navigationView.NavigationItemSelected += NavigationView_NavigationItemSelected;
 
             // Connects the toolbar button to the drawer. SyncState sets the icon to the drawer's

@@ -23,7 +23,7 @@ namespace flash
 		/// This is the two-minute countdown before a new code can be requested: 120000 ms in 1000
 		/// ms ticks. Each successful send calls Start on this same instance.
 		/// </summary>
-		mytimer tt = new mytimer(120000, 1000);
+		mytimer resendTimer = new mytimer(120000, 1000);
 		TimeSpan countDownToRetry = new System.TimeSpan(0, 2, 0);
 
 		ViewFlipper flipper;
@@ -102,10 +102,9 @@ namespace flash
 			backTimer.onFinish += BackTimer_onFinish;
 
             dlg = new Dialog(this);
-            // Feature 1 is the no-title window feature. It must be requested before
-            // SetContentView. Setting the dialog non-cancelable keeps the loading dialog up until
-            // a web-service callback hides it.
-            dlg.RequestWindowFeature(1);
+            // The no-title feature must be requested before SetContentView. Setting the dialog
+            // non-cancelable keeps the loading dialog up until a web-service callback hides it.
+            dlg.RequestWindowFeature((int)WindowFeatures.NoTitle);
             dlg.SetContentView(Resource.Layout.loading_dialog);
             dlg.SetCancelable(false);
 
@@ -118,8 +117,8 @@ namespace flash
 
 
             welcomeNextBtn.Click += WelcomeNextBtn_Click;
-            tt.onTick += Tt_onTick;
-            tt.onFinish += Tt_onFinish;
+            resendTimer.onTick += ResendTimer_onTick;
+            resendTimer.onFinish += ResendTimer_onFinish;
             sendSMSBtn.Click += SendSMSBtn_Click;
             wb.generateSMSCodeAndSendCompleted += Wb_generateSMSCodeAndSendCompleted;
             resendSMSBtn.Click += ResendSMSBtn_Click;
@@ -204,21 +203,21 @@ namespace flash
             if (string.IsNullOrWhiteSpace(Name.Text))
             {
                 alert.SetMessage("نام خود را به درستی وارد کنید");
-                alert.SetPositiveButton("باشه", (as2, p) => { });
+                alert.SetPositiveButton("باشه", (q, p) => { });
                 alert.Show();
                 return;
             }
             if (string.IsNullOrWhiteSpace(Email.Text))
             {
                 alert.SetMessage("ایمیل خود را به درستی وارد کنید");
-                alert.SetPositiveButton("باشه", (as2, p) => { });
+                alert.SetPositiveButton("باشه", (q, p) => { });
                 alert.Show();
                 return;
             }
             if (!Regex.IsMatch(Email.Text,@"^[_A-Za-z0-9-\+]+(\.[_A-Za-z0-9-]+)*@[A-Za-z0-9-]+(\.[A-Za-z0-9-]+)*(\.[A-Za-z]{2,4})$"))
             { 
                 alert.SetMessage("ایمیل خود را به درستی وارد کنید");
-                alert.SetPositiveButton("باشه", (cc, p) => { });
+                alert.SetPositiveButton("باشه", (q, p) => { });
                 alert.Show();
                 return;
             }
@@ -301,20 +300,20 @@ namespace flash
             else
             {
                 alert.SetMessage("خطا در برقراری ارتباط  با سرور . لطفا  دسترسی خود را به اینترنت برسی کنید و دوباره تلاش کنید");
-                alert.SetPositiveButton("باشه", (db, p) => { });
+                alert.SetPositiveButton("باشه", (q, p) => { });
                 alert.Show();
             }
         }
-        private void Tt_onFinish(object sender, EventArgs e)
+        private void ResendTimer_onFinish(object sender, EventArgs e)
         {
             timerTextView.Text = "";
             resendSMSBtn.Enabled = true;
         }
-        private void Tt_onTick(object sender, long e)
+        private void ResendTimer_onTick(object sender, long e)
         {
-            // One tick is 10,000 TimeSpan units per millisecond, so 119000 ms becomes 1 minute 59
-            // seconds. Seconds are not zero-padded, so 65000 ms shows as "(1:5)".
-            countDownToRetry = new TimeSpan(e * 10000);
+            // The milliseconds left become a TimeSpan, so 119000 ms is 1 minute 59 seconds.
+            // Seconds are not zero-padded, so 65000 ms shows as "(1:5)".
+            countDownToRetry = new TimeSpan(e * TimeSpan.TicksPerMillisecond);
             timerTextView.Text = "(" + countDownToRetry.Minutes + ":" + countDownToRetry.Seconds + ")";
         }
 
@@ -326,12 +325,12 @@ namespace flash
                 // On success the name is fetched with a blocking call on a pool thread, so the UI
                 // thread stays free, using the session id stored by the SMS callback. The countdown
                 // is cancelled so its ticks stop touching this screen after the user leaves.
-                if ((int)e.Result == (int)activeReport.successful)
+                if (e.Result == activeReport.successful)
                 {
                     editor.PutString("com.telronia.welvivik.username",await Task.Run(() => wb.getName(utility.apiKey,prefs.GetInt("com.telronia.welvivik.sessionid", 0),utility.getUniqueID(),prefs.GetString("com.telronia.welvivik.systemtoken", ""))));
                     editor.PutBoolean("com.telronia.welvivik.useractivated", true);
                     editor.Apply();
-                    tt.Cancel();
+                    resendTimer.Cancel();
                     dlg.Hide();
                     this.StartActivity(goToMainPage);
                     Toast.MakeText(this, "وارد شدید", ToastLength.Short).Show();
@@ -340,7 +339,7 @@ namespace flash
                 else if (e.Result == activeReport.notRegistered)
                 {
                     dlg.Hide();
-                    tt.Cancel();
+                    resendTimer.Cancel();
                     flipper.ShowNext();
                 }
                 else if (e.Result == activeReport.wrongCode)
@@ -448,7 +447,7 @@ namespace flash
                 editor.Apply();
                 // This callback also runs for resends and for the expired-code resend, so the
                 // shared timer is started again each time.
-                tt.Start();
+                resendTimer.Start();
 
                 // The flipper advances only from the phone page, child 1. A resend made from the
                 // code page, or a resend after an expired code, keeps the user where they are.

@@ -47,11 +47,11 @@ namespace flash
 
             vh.titleTextView.Text = items[position].Title;
             vh.corpTextView.Text = items[position].corpName;
-            var ids = items [position].id;
+            var packId = items [position].id;
 
             // A pack counts as received when some local pack has a globalId equal to the server
             // id.
-            if (pc.Where( p => p.globalId == ids).FirstOrDefault() != null)
+            if (pc.Where( p => p.globalId == packId).FirstOrDefault() != null)
             {
                 vh.priceTextView.Text = "دریافت شده";
                 vh.priceTextView.SetBackgroundColor(new Color(128, 203, 196));
@@ -68,7 +68,7 @@ namespace flash
             {
                 vh.image.Visibility = ViewStates.Visible;
 
-                cache mycache = new cache();
+                cache mycache;
 
                 
                 try
@@ -76,7 +76,7 @@ namespace flash
 
                     int id = items[position].id;
                     mycache = cc.Where(p => p.type_id == id)
-                        .Where(p => (int)p.CacheType == ((int)cacheType.packIcon))
+                        .Where(p => p.CacheType == cacheType.packIcon)
                         .FirstOrDefault();
                     if (mycache != null)
                     {

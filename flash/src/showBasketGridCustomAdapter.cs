@@ -74,13 +74,13 @@ namespace flash
 
             }
 
-            cache mycache = new cache();
+            cache mycache;
             try
             {
                 
                 int thisPackId = item.id;
                 mycache = cc.Where(p => p.type_id == thisPackId)
-                    .Where(p => (int)p.CacheType == ((int)cacheType.packIcon))
+                    .Where(p => p.CacheType == cacheType.packIcon)
                     .FirstOrDefault();
                 if (mycache != null)
                 {

@@ -42,7 +42,7 @@ namespace flash.adapters
             }
 
             // get the TextView 
-            TextView textView = convertView.FindViewById<CheckedTextView>(Android.Resource.Id.Text1) as TextView;
+            TextView textView = convertView.FindViewById<CheckedTextView>(Android.Resource.Id.Text1);
             // The row shows whatever ToString() of T returns, so types without an override show
             // their type name.
             textView.Text = GetItem(position).ToString();

@@ -20,7 +20,7 @@ namespace flash.bll
             try
             {
                 cache mycache = cc.Where(p => p.type_id == packId)
-                    .Where(p => (int)p.CacheType == ((int)cacheType.packIcon))
+                    .Where(p => p.CacheType == cacheType.packIcon)
                     .FirstOrDefault();
                 if (mycache != null && DateTime.Now.Date - mycache.dateOfCache.Date > new TimeSpan(3, 0, 0, 0))
                 {
