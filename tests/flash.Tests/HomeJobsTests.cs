@@ -9,7 +9,7 @@ using Xunit;
 namespace flash.Tests
 {
     /// <summary>
-    /// J2 (intro), J3 home and drawer, J16 account, J17 help, J18 contact, J19 reminders, J20 gallery,
+    /// Sign-in (intro), home and drawer, account, help, contact, reminders and the gallery,
     /// run through the launcher's actions against the replacement server.
     /// </summary>
     [Collection("app")]
@@ -52,7 +52,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J2_new_number_registers_and_the_next_start_skips_intro()
+        public void New_number_registers_and_the_next_start_skips_intro()
         {
             var s = Register("09127000001", "سینا");
             Assert.Contains("(stack: MainActivity)", s);
@@ -61,7 +61,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J2_input_checks()
+        public void Sign_in_input_checks()
         {
             Home.Reset();
             Start();
@@ -97,7 +97,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J2_wrong_code_is_reported()
+        public void Wrong_code_is_reported()
         {
             Home.Reset();
             Start();
@@ -112,7 +112,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J2_known_number_signs_straight_in_with_its_name()
+        public void Known_number_signs_straight_in_with_its_name()
         {
             var s = EnterCode("09351112233", "device-1");
             Assert.Contains("== MainActivity", s);
@@ -122,7 +122,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J2_a_fourth_device_gets_the_device_limit()
+        public void A_fourth_device_gets_the_device_limit()
         {
             Home.Reset();
             Device.AndroidId = "device-4";
@@ -144,7 +144,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J3_home_lists_the_library_and_the_drawer_opens_each_screen()
+        public void Home_lists_the_library_and_the_drawer_opens_each_screen()
         {
             Register("09127000004");
             AddPack("لغات", 3);
@@ -167,7 +167,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J3_closing_the_drawer_without_a_choice_stays_on_each_screen()
+        public void Closing_the_drawer_without_a_choice_stays_on_each_screen()
         {
             Register("09127000012");
             var pack = AddPack("لغات", 3);
@@ -192,7 +192,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J17_help_and_J18_contact()
+        public void Help_and_contact()
         {
             Register("09127000005");
             var s = Do("nav nav_menu_help");
@@ -204,7 +204,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J20_gallery_shows_its_pager_dialog()
+        public void Gallery_shows_its_pager_dialog()
         {
             Home.Reset();
             Start();
@@ -215,7 +215,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J19_reminders_post_the_slot_text_when_cards_are_due()
+        public void Reminders_post_the_slot_text_when_cards_are_due()
         {
             Register("09127000006", "سینا");
             var pack = AddPack("لغات", 3);
@@ -231,7 +231,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J19_reminders_nudge_to_the_shop_then_to_a_study_and_boot_posts_nothing()
+        public void Reminders_nudge_to_the_shop_then_to_a_study_and_boot_posts_nothing()
         {
             Register("09127000007");
             Start();
@@ -254,7 +254,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J16_balance_shown_and_a_promotion_code_raises_it()
+        public void Balance_shown_and_a_promotion_code_raises_it()
         {
             Assert.Contains("میزان اعتبار : 0 تومان", OpenAccount("09127000008"));
             Do("tap inputPromotion");
@@ -268,7 +268,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J16_promotion_code_of_the_wrong_length_is_refused()
+        public void Promotion_code_of_the_wrong_length_is_refused()
         {
             OpenAccount("09127000009");
             Do("tap inputPromotion");
@@ -277,7 +277,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J16_charge_ends_in_the_payment_error_as_billing_answers_unpaid()
+        public void Charge_ends_in_the_payment_error_as_billing_answers_unpaid()
         {
             OpenAccount("09127000010");
             Do("tap charge");
@@ -285,7 +285,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J16_payment_return_link_ok_cancel_and_other()
+        public void Payment_return_link_ok_cancel_and_other()
         {
             OpenAccount("09127000011");
             Assert.Contains("با موفقیت به مبلغ", Do("open welvivik.balance.in://pay/OK"));

@@ -10,7 +10,7 @@ using Xunit;
 namespace flash.Tests
 {
     /// <summary>
-    /// J10-J15: the shop from the home drawer against the replacement server, then the rules they rest on.
+    /// The shop from the home drawer against the replacement server, then the rules they rest on.
     /// </summary>
     public class ShopJobsTests : ScreenTest
     {
@@ -36,7 +36,7 @@ namespace flash.Tests
         static Pack Library(int globalId) => new PackCrud().Where(p => p.globalId == globalId).FirstOrDefault();
 
         [Fact]
-        public void J10_shop_home_shows_the_banner_and_rows_of_packs()
+        public void Shop_home_shows_the_banner_and_rows_of_packs()
         {
             var s = Shop();
             Assert.Contains("ImageView [ImageView] image", s);
@@ -48,7 +48,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J11_categories_go_down_the_group_tree_to_a_groups_packs()
+        public void Categories_go_down_the_group_tree_to_a_groups_packs()
         {
             Shop();
             Assert.Contains("[1] «کنکور»", Do("tap shophome_cat"));
@@ -59,7 +59,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J12_search_finds_a_pack_and_opens_it()
+        public void Search_finds_a_pack_and_opens_it()
         {
             Shop();
             Do("tap shophome_search");
@@ -68,7 +68,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J13_basket_packs_with_prices_and_cached_icons()
+        public void Basket_packs_with_prices_and_cached_icons()
         {
             Shop();
             var s = Do("tap shopHomeHeader_moreBTN");
@@ -79,7 +79,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J14_my_packs_lists_the_owned_packs()
+        public void My_packs_lists_the_owned_packs()
         {
             Shop();
             var s = Do("tap shophome_myyaad");
@@ -88,7 +88,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J15_pack_detail_buys_with_the_balance_and_downloads_into_the_library()
+        public void Pack_detail_buys_with_the_balance_and_downloads_into_the_library()
         {
             NewUserShop("09127500001");
             Do("tap shophome_search");

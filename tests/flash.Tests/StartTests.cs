@@ -7,7 +7,7 @@ using Xunit;
 namespace flash.Tests
 {
     /// <summary>
-    /// J1: the launcher starts entry, which makes the database and after two seconds opens intro for a new
+    /// The launcher starts entry, which makes the database and after two seconds opens intro for a new
     /// user, or sets the reminders and opens the home screen for a signed-in one.
     /// </summary>
     public class StartTests : ScreenTest

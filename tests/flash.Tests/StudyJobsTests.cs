@@ -10,7 +10,7 @@ using Xunit;
 namespace flash.Tests
 {
     /// <summary>
-    /// J4-J9 through the screens: library, making a study, the study list, spaced study, tip review, editing a
+    /// Through the screens: library, making a study, the study list, spaced study, tip review, editing a
     /// study; a signed-in user with one pack of four cards tagged a | a,b | b | c.
     /// </summary>
     public class StudyJobsTests : ScreenTest
@@ -40,7 +40,7 @@ namespace flash.Tests
             new StudyMaker().makeStudy(pack, new studySettings { learningType = type, newCard = daily, reviewCard = daily }, "s", false);
 
         [Fact]
-        public void J4_LibraryDeletesAfterConfirmingAndOpensThePack()
+        public void LibraryDeletesAfterConfirmingAndOpensThePack()
         {
             Import(2, new string[0]);
             Assert.Contains("title2", Do("nav nav_menu_bank"));
@@ -60,14 +60,14 @@ namespace flash.Tests
         [Theory]
         [InlineData("nav_menu_bank")]
         [InlineData("nav_menu_study")]
-        public void J4_J6_EmptyLibraryAsksToGoToTheShop(string item)
+        public void EmptyLibraryAsksToGoToTheShop(string item)
         {
             new PackCrud().Delete(pack);
             Assert.Contains("برو به فروشگاه", Do("nav " + item));
         }
 
         [Fact]
-        public void J5_MakeASpacedStudyOfTwoTagsRefusingAnEmptyName()
+        public void MakeASpacedStudyOfTwoTagsRefusingAnEmptyName()
         {
             Do("nav nav_menu_bank");
             Do("item libraryGV 0");
@@ -87,7 +87,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J5_TipReviewOfATagAndTheFavourites()
+        public void TipReviewOfATagAndTheFavourites()
         {
             var cards = new CardCrud().getCardsOfThisPack(pack);
             cards[0].favorite = true;
@@ -107,7 +107,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J6_StudyListRowsAndFinishedBranches()
+        public void StudyListRowsAndFinishedBranches()
         {
             Assert.Contains("شما هنوز هیچ مطالعه‌ای نساختی", Do("nav nav_menu_study"));
             Assert.StartsWith("== choose", Do("tap ModalBtn"));
@@ -135,7 +135,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J7_SpacedStudyRatingsRequeueOrSetNextShow()
+        public void SpacedStudyRatingsRequeueOrSetNextShow()
         {
             var st = Make(learningModel.superWelvivik);
             Do("nav nav_menu_study");
@@ -162,7 +162,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J7_ReviewingShowsHardAndTheLastCardEndsTheDay()
+        public void ReviewingShowsHardAndTheLastCardEndsTheDay()
         {
             var st = Make(learningModel.superWelvivik, 1);
             var syc = new superWelvivikCrud();
@@ -183,7 +183,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J8_TipReviewRepeatsUnknownCardsAndSavesFavourites()
+        public void TipReviewRepeatsUnknownCardsAndSavesFavourites()
         {
             Make(learningModel.simpleStudy);
             Do("nav nav_menu_study");
@@ -204,7 +204,7 @@ namespace flash.Tests
         }
 
         [Fact]
-        public void J9_EditStudyNameAndCounts()
+        public void EditStudyNameAndCounts()
         {
             var st = Make(learningModel.superWelvivik);
             Do("nav nav_menu_study");
