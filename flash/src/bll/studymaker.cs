@@ -97,7 +97,7 @@ namespace flash.bll
         /// </summary>
         public  Study makeStudy(int packId,studySettings setting,String name,bool favorite)
         {
-            List<Card> cards = new List<Card>();
+            List<Card> cards;
             if (setting.tags != null)
                 cards=cc.getCardsByTag(setting.tags,packId,favorite);
             else
@@ -157,18 +157,14 @@ namespace flash.bll
         {
             if (stud.LastTodayLoadHit.Date < DateTime.Now.Date)
             {
-                List<superWelvivik> AllTodayModels = new List<superWelvivik>();
-                List<superWelvivik> yad = new List<superWelvivik>();
-                List<superWelvivik> yadreview = new List<superWelvivik>();
-                
                 stud.todayReviewRead = 0;
-                yad = syc.Where(p => p.Study_id == stud.Id).ToList();
+                List<superWelvivik> yad = syc.Where(p => p.Study_id == stud.Id).ToList();
                 // New cards are those still in learning, capped at DailyNewCard; with 20 learning
                 // and a cap of 10, only the first 10 are taken.
                 yad = yad.Where(p => p.status == algorithmEnum.learning).ToList().
                  Take(stud.DailyNewCard > yad.Count ? yad.Count : stud.DailyNewCard).ToList();
                 stud.todayavailableNew = yad.Count;
-                yadreview = syc.Where(p => p.Study_id == stud.Id).ToList();
+                List<superWelvivik> yadreview = syc.Where(p => p.Study_id == stud.Id).ToList();
                 yadreview =
                 yadreview.Where(p => p.status == algorithmEnum.reviewing
                     && p.NextShow.Date <= DateTime.Now.Date).ToList();

@@ -182,10 +182,9 @@ namespace flash.Model.Crud
                 lock (dbLock)
                 {
                     //getting all current tags
-                    List<Tags> tgs = new List<Tags>();
                     // The tag titles are read once, before any inserts. Tags created later in this
                     // call are not part of this list.
-                    tgs = db.Table<Tags>().ToList();
+                    List<Tags> tgs = db.Table<Tags>().ToList();
                     db.Insert(entity);
                     int cardId = db.ExecuteScalar<int>("SELECT last_insert_rowid()");
 
